@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class PasswordChange : MonoBehaviour
+{
+    public UIInput OldPW;
+    public UIInput NewPw;
+    public UIInput RePw;
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    public void ChangePassword()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("username", MotoGameManager.Instance.NetPlayerInfo.UserName);
+        form.AddField("oldpwd", OldPW.text);
+        form.AddField("newpwd", NewPw.text);
+        StartCoroutine(PlayerInfoManager.Instance.ChangeInfoAction("editpass", form, this.gameObject, "密码修改成功，请牢记新密码！"));
+
+    }
+
+}
