@@ -814,7 +814,7 @@ public class BikeController : BikeBase
                 UserData.Circle++;
 
                 WayPointIndex = 0;
-                if (m_GameManager.GameStyle == GameStyles.冲刺赛)
+                if (m_GameManager.GameStyle == GameStyles.前三名赛)
                 {
                     // The last-lap hint and sound play when one lap remains.
                     if (UserData.Circle == m_GameManager.TotalCircle - 1)
@@ -829,7 +829,7 @@ public class BikeController : BikeBase
                 {
 
                     //只有冲刺赛时才有如下ＲＡＮＫ的操作
-                    if (m_GameManager.GameStyle == GameStyles.冲刺赛)
+                    if (m_GameManager.GameStyle == GameStyles.前三名赛)
                     {
                         // RankNum counts riders who have finished so far, giving the finishing
                         // order; places 1 to 3 score, and later places get nothing.

@@ -123,6 +123,7 @@ public class Champ : MonoBehaviour
 								if (results [i].Length > 0) {
 										string[] data = results [i].Split (',');
 										RankInfo ri = new RankInfo ();
+										ri.UserName = data [0];
 										string username = data [1].Trim ();
 										Debug.Log ("username byte count is " + System.Text.Encoding.UTF8.GetByteCount (username));
 										//处理超长的英文昵称
@@ -180,7 +181,7 @@ public class Champ : MonoBehaviour
 				} else {
 						Debug.Log ("result:" + result.text);
 						mPlayerRankInfo = new RankInfo ();
-						mPlayerRankInfo.UserName = MotoGameManager.Instance.NetPlayerInfo.UserName.ToString ();
+						mPlayerRankInfo.UserName = MotoGameManager.Instance.NetPlayerInfo.UserID.ToString ();
 						mPlayerRankInfo.UserNickName = MotoGameManager.Instance.NetPlayerInfo.UserNickName;
 						if (mRankType == 3) {
 								mPlayerRankInfo.UserMark = MotoGameManager.Instance.NetPlayerInfo.UserPoints.ToString ();

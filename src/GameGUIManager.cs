@@ -31,7 +31,7 @@ public class GameGUIManager : MonoBehaviour
 						case "Playing_Group":
 								if (mMotoGameManager.IsGameStarted) {
 										if (CurrentGUIObject.GetComponent<PlayingUIManager> ().StoreBoxUI.activeInHierarchy) {
-												CurrentGUIObject.GetComponent<PlayingUIManager> ().StoreBoxUI.SetActive (false);
+												CurrentGUIObject.SendMessage ("HideBuyPropBox");
 										} else if (mMotoGameManager.isSingleMode) {
 												mMotoJavaManager.ShowGamePause ();
 										} else {

@@ -44,7 +44,7 @@ public class Head : MonoBehaviour
 						switch (result.text) {
 						case "success": 
 								MotoGameManager.Instance.mMotoJavaManager.ShowTips ("头像更改成功！");
-								Object.Destroy (this.gameObject);
+								RoomUIManager.Instance.UIBack ();
 								break;
 						default:
 								MotoGameManager.Instance.mMotoJavaManager.ShowTips (result.text);

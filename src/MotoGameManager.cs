@@ -143,12 +143,13 @@ public class MotoGameManager : MonoBehaviour {
 		RoadManager=CurrentInstancedRoad.GetComponent<Road>();
 
 		RankNum=0;
+		TotalCircle=MapsConfig[CurrentMapConfigID].CircleCount;
 		AllRankList=new List<PlayerInfo>();
 		PlayerList.Clear();
 
 		int num=MapsConfig[CurrentMapConfigID].PrefabID%5;
 		Debug.Log("num is "+num);
-		if (GameStyle==GameStyles.超越对手赛){
+		if (GameStyle==GameStyles.前三名赛){
 			for(int i=0;i<2;i++){
 				for(int j=1;j<=3;j++){
 
@@ -399,7 +400,7 @@ public class MotoGameManager : MonoBehaviour {
 		Screen.sleepTimeout=60;
 		Instance.LittleMapCam.enabled=false;
 		BikeController control=Player.GetComponent<BikeController>();
-		int finalRank=control.FinalRankIndex;
+		int finalRank=GameStyle==GameStyles.前三名赛?control.FinalRankIndex:(control.UserData.IsFinish?1:4);
 		float myusedTime=control.UserData.UseTime;
 		
 		GameObject go=GUIManager.ShowSingleGameResult();
@@ -902,87 +903,4 @@ public class MotoGameManager : MonoBehaviour {
 	} 
 	#endregion
 
-}
-
-
-public class NetPlayerRankInfo:IComparable{
-	public int UserID;
-	public string UserName;
-	public string UserNickName;
-	public int DotDistance;
-	public int WayIndex;
-	public int Circle;
-	public float TotalDistance;
-	public float UseTime;
-	public int FinalRank;
-
-	public int CompareTo(System.Object ob){
-		NetPlayerRankInfo rankinfo=ob as NetPlayerRankInfo;
-			
-		if (this.Circle<rankinfo.Circle){
-			return 1;
-		}else if(this.Circle==rankinfo.Circle){
-			if (this.WayIndex<rankinfo.WayIndex){
-				return 1;
-			}else if (this.WayIndex==rankinfo.WayIndex){
-				if (this.DotDistance<rankinfo.DotDistance){
-					return 1;
-				}else if (this.DotDistance==rankinfo.DotDistance){
-					if (this.TotalDistance>rankinfo.TotalDistance){
-						return 1;
-					}else{
-						return -1;
-					}
-				}else{
-					return -1;
-				}
-			}else{
-				return -1;
-			}
-		}else{
-			return -1;
-		}
-	}
-}
-
-
-
-
-public class Moto{
-	public string MotoKey;
-	public float Acceleration;
-	public float MaxSpeed;
-	public float Manipulation;
-	public int TrainingMark;
-	public string MotoName;
-	public string MotoPrefabName;
-
-}
-
-public class AIMoto{
-	public string MotoName;
-	public float Speed;
-}
-public class Map{
-	public int MapID;
-	public int PrefabID;
-	public int MapType;
-	public int Disance;
-	public string MapName;
-	public string SkyBoxName;
-	public string MapKey;
-	public int Gold;//金牌
-	public int Silver;//银牌
-	public int Copper;//铜牌
-	public int[] TrainMark;
-	public string Mission;
-	public string PrefabName;
-	public int CircleCount;//圈数
-}
-
-public class SystemMessage{
-	public bool ShowMessage;
-	public string Title;
-	public string MainMessage;
-	public string SureText;
 }

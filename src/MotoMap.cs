@@ -90,6 +90,7 @@ public class MotoMap : MonoBehaviour
     {
         int TemStartID=0;
         int TemSelectID = 0;
+        m_CurSelectIndex = id;
 
         if (id <= 2)
         {

@@ -21,4 +21,11 @@ public class PasswordChange : MonoBehaviour
 
     }
 
+    // The server took the new password: the requests that follow send it, and the window closes.
+    void InfoChanged()
+    {
+        MotoGameManager.Instance.NetPlayerInfo.UserPassWord = NewPw.text;
+        RoomUIManager.Instance.UIBack();
+    }
+
 }

@@ -80,6 +80,7 @@ public class PlayerInfoManager : MonoBehaviour
                     {
                         MotoGameManager.Instance.mMotoJavaManager.ShowTips(tips);
                     }
+                    hideObject.SendMessage("InfoChanged", SendMessageOptions.DontRequireReceiver);
                     Destroy(hideObject);
                     break;
 

@@ -64,6 +64,12 @@ public class Room : MonoBehaviour
 		}
     }
 
+    // Head_Group tells the current screen to show the new head.
+    void UpdateHeadPhoto()
+    {
+        PlayerHead.mainTexture = Resources.Load("Heads/" + MotoGameManager.Instance.NetPlayerInfo.HeadID) as Texture;
+    }
+
     public void UpdateInfo()
     {
         StartCoroutine(IEUpdateInfo(false));

@@ -45,6 +45,7 @@ public class SingleMotoSelect : MonoBehaviour
 
         if (MotoGameManager.Instance.IsFinishTryMoto)
         {
+            MotoGameManager.Instance.IsFinishTryMoto = false;
             MotoGameManager.Instance.mMotoJavaManager.ShowTryHighMotoFinishBuy();
         }
         else if (MotoGameManager.Instance.FailCount >= 3)
@@ -52,6 +53,7 @@ public class SingleMotoSelect : MonoBehaviour
             Bt_BuyMotos.SetActive(false);
             MotoLock.SetActive(false);
             Bt_Start.SetActive(true);
+            MotoGameManager.Instance.CurrentMotoConfigID = CurrentSelectID;
 			
             MotoGameManager.Instance.FailCount = 0;
             MotoGameManager.Instance.mMotoJavaManager.ShowTryHighLevelMoto();

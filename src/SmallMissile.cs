@@ -70,7 +70,7 @@ public class SmallMissile : MonoBehaviour
 				WayPointIndex = 0;
 			}
 		}
-		transform.Translate(directRoadN * Time.deltaTime * Speed); 
+		transform.Translate(directRoadN * Time.deltaTime * Speed, Space.World); 
 		
 	}
 	void OnTriggerEnter(Collider other) 

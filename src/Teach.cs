@@ -63,7 +63,8 @@ public class Teach : MonoBehaviour
 			Slide();
 		}else
 		{
-			HideTeach();
+			// Closing from the last page goes through RoomUIManager so its open-window name is cleared too.
+			RoomUIManager.Instance.UIBack();
 		}
 	}
 	
