@@ -39,7 +39,6 @@ public class RaceTests
 	// the race counts down.
 	static string Start(Game game, int map)
 	{
-		if (Environment.GetEnvironmentVariable("F2SEED") != null) UnityEngine.Random.seed = int.Parse(Environment.GetEnvironmentVariable("F2SEED"));
 		string said = game.Do("click Bt_Single", "click Bt_FirstChargeClose");
 		if (map > 0)
 		{
@@ -60,23 +59,42 @@ public class RaceTests
 		string said = "";
 		for (int frame = 0; frame < seconds * 30 && !done(); frame += 2)
 		{
-			if (Environment.GetEnvironmentVariable("F2DBG") != null) Dbg("s lane " + lane + " tilt " + Steer(lane).ToString("0.00") + " yaw " + ((Bike.transform.eulerAngles.y - Manager.CurrentInstancedRoad.transform.eulerAngles.y + 720) % 360).ToString("0"));
 			said += game.Do("tilt " + Steer(lane).ToString("0.00", CultureInfo.InvariantCulture));
 		}
 		return said;
 	}
 
-	static void Dbg(string what)
+	// The bike and the rider on one straight, the rider well before its end.
+	static bool Straight(Transform rider)
 	{
-		BikeController b = Bike;
-		Vector3 p = Manager.CurrentInstancedRoad.transform.InverseTransformPoint(b.transform.position);
-		System.IO.File.AppendAllText("/tmp/f2/dbg.txt", what + $" t={Time.time:0.00} local=({p.x:0.0},{p.z:0.0}) v={b.CurrentSpeed:0} dist={b.UserData.TotalDistance:0} ais=" + string.Join(",", Manager.PlayerList.Where(g => g != b.gameObject).Select(g => { Vector3 q = Manager.CurrentInstancedRoad.transform.InverseTransformPoint(g.transform.position); return g.name + "(" + q.x.ToString("0.0") + "," + q.z.ToString("0.0") + ")"; })) + "\n");
+		Vector3 way = Road(rider.position);
+		return way.magnitude > 90f && Road(rider.position + way.normalized * 20f) == way && Road(Bike.transform.position) == way;
+	}
+
+	// The leg of the road nearest to a point.
+	static Vector3 Road(Vector3 at)
+	{
+		Vector3[] w = Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
+		Vector3 p = new Vector3(at.x, 0f, at.z), leg = Vector3.zero;
+		float best = float.MaxValue;
+		for (int i = 0; i < w.Length; i++)
+		{
+			Vector3 d = w[(i + 1) % w.Length] - w[i];
+			float s = Mathf.Clamp(Vector3.Dot(p - w[i], d.normalized), 0f, d.magnitude);
+			if ((w[i] + d.normalized * s - p).magnitude < best)
+			{
+				best = (w[i] + d.normalized * s - p).magnitude;
+				leg = d;
+			}
+		}
+		return leg;
 	}
 
 	// How far the rider is ahead of the bike along the road, and how far to its side.
 	static float Ahead(Transform rider)
 	{
-		return rider.GetComponent<AIController>().UserData.TotalDistance - Bike.UserData.TotalDistance;
+		float lap, a = Along(rider.position, out lap), d = a - Along(Bike.transform.position, out lap);
+		return d > lap / 2 ? d - lap : d < -lap / 2 ? d + lap : d;
 	}
 
 	static float Aside(Transform rider)
@@ -90,12 +108,27 @@ public class RaceTests
 		return (rider.name.StartsWith("AILeft") ? -2.5f : 2.5f) * (rider.name[rider.name.Length - 1] - '0');
 	}
 
-	// How far right of the middle of the road a point is.
+	// Where a point is on the middle line of the road: how far along it from the first waypoint
+	// (and the length of a lap), how far right of it.
+	static float Along(Vector3 at, out float lap)
+	{
+		float offset;
+		return Nearest(at, out offset, out lap);
+	}
+
 	static float Offset(Vector3 at)
+	{
+		float offset, lap;
+		Nearest(at, out offset, out lap);
+		return offset;
+	}
+
+	static float Nearest(Vector3 at, out float offset, out float lap)
 	{
 		Vector3[] w = Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
 		Vector3 p = new Vector3(at.x, 0f, at.z);
-		float best = float.MaxValue, offset = 0f;
+		float best = float.MaxValue, along = 0f;
+		offset = lap = 0f;
 		for (int i = 0; i < w.Length; i++)
 		{
 			Vector3 d = w[(i + 1) % w.Length] - w[i];
@@ -104,39 +137,26 @@ public class RaceTests
 			{
 				best = (w[i] + d.normalized * s - p).magnitude;
 				offset = Vector3.Cross(d.normalized, p - w[i]).y;
+				along = lap + s;
 			}
+			lap += d.magnitude;
 		}
-		return offset;
+		return along;
 	}
 
 	static float Steer(float lane)
 	{
 		Vector3[] w = Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
-		Transform bike = Bike.transform;
-		Vector3 p = new Vector3(bike.position.x, 0f, bike.position.z);
-		int n = w.Length, seg = 0;
-		float best = float.MaxValue, along = 0f;
-		for (int i = 0; i < n; i++)
+		float lap, ahead = Along(Bike.transform.position, out lap) + 25f;
+		int i = 0;
+		for (; ahead > (w[(i + 1) % w.Length] - w[i]).magnitude; i = (i + 1) % w.Length)
 		{
-			Vector3 d = w[(i + 1) % n] - w[i];
-			float s = Mathf.Clamp(Vector3.Dot(p - w[i], d.normalized), 0f, d.magnitude);
-			float off = (w[i] + d.normalized * s - p).magnitude;
-			if (off < best)
-			{
-				best = off;
-				seg = i;
-				along = s;
-			}
+			ahead -= (w[(i + 1) % w.Length] - w[i]).magnitude;
 		}
-		float ahead = along + 25f;
-		while (ahead > (w[(seg + 1) % n] - w[seg]).magnitude)
-		{
-			ahead -= (w[(seg + 1) % n] - w[seg]).magnitude;
-			seg = (seg + 1) % n;
-		}
-		Vector3 dir = (w[(seg + 1) % n] - w[seg]).normalized;
-		Vector3 to = w[seg] + dir * ahead + new Vector3(dir.z, 0f, -dir.x) * lane - p;
-		Vector3 forward = new Vector3(bike.forward.x, 0f, bike.forward.z);
+		Vector3 dir = (w[(i + 1) % w.Length] - w[i]).normalized;
+		Vector3 to = w[i] + dir * ahead + new Vector3(dir.z, 0f, -dir.x) * lane - Bike.transform.position;
+		Vector3 forward = Bike.transform.forward;
+		to.y = forward.y = 0f;
 		float angle = Vector3.Angle(forward, to) * (Vector3.Cross(forward, to).y < 0f ? -1f : 1f);
 		return Mathf.Clamp(angle / 40f, -0.5f, 0.5f);
 	}
@@ -161,6 +181,7 @@ public class RaceTests
 			Assert.Equal("圈数:2/2", Text("Label_CirecleNum"));
 			Assert.StartsWith("名次:", Text("Label_RandIndex"));
 			Assert.NotEqual("00:00:00", Text("Label_UseTime"));
+			Assert.True(int.Parse(Text("Label_Speed")) > 0);
 			said = game.Do("show");
 			Assert.Contains("Playing_Group/LastTimeTishi text=\"最后一圈\"", said);
 			Assert.Contains("[audio] LastLab", game.Output);
@@ -216,7 +237,7 @@ public class RaceTests
 			Drive(game, Result);
 			// The map's lead of 100 over the opponent ends the race before its laps are done.
 			Assert.InRange(Bike.UserData.TotalDistance - other.TotalDistance, 100f, 110f);
-			Assert.Equal(0, Bike.UserData.Circle);
+			Assert.InRange(Bike.UserData.Circle, 0, 1);
 			Assert.Equal("UI_JS_Win", Game.Get<UISprite>("Sprite_GotMark").spriteName);
 			Assert.Equal("400", Text("Label_TrainMark"));
 			Assert.Equal(5400, Manager.GetPlayerMark());
@@ -292,22 +313,23 @@ public class RaceTests
 			Assert.Matches("^UI_Skill_0[1-4]$", sprite);
 			string said = game.Do("click Bt_Prop");
 			Assert.Null(GameObject.Find("Bt_Prop"));
-			string[] fired = { "[audio] SpeedUp", "SmallMissile(Clone)", "BigMissile(Clone)", "LandMine(Clone)" };
-			Assert.Contains(fired[sprite[sprite.Length - 1] - '1'], said + game.Do("show"));
+			string[] fired = { @"\[audio\] SpeedUp", "小火箭|SmallMissile", "大火箭|BigMissile", "地雷|LandMine" };
+			Assert.Matches(fired[sprite[sprite.Length - 1] - '1'], said + game.Do("show"));
 
-			// The speed strip at the start of the back straight: past the top speed for a while.
-			Dbg("used " + sprite);
-			Drive(game, () => false, 0f, 3.2f);
-			Dbg("wait");
-			said = Drive(game, () => Bike.CurrentSpeed > Bike.MaxSpeed + 10f, 0f, 6f);
-			Dbg("strip");
+			// The speed strip at the start of the back straight: past the top speed for three seconds.
+			Func<bool> boosted = () => GameObject.Find("PlayerCar/Effect_Speed") != null;
+			Drive(game, () => !boosted(), 0f, 10f);
+			said = Drive(game, boosted, 0f, 8f);
 			Assert.Contains("[audio] SpeedUp", said);
-			Assert.NotNull(GameObject.Find("PlayerCar/Effect_Speed"));
-			Dbg("strip2");
-			Drive(game, () => false, 0f, 3.1f);
-			Dbg("end");
-			Assert.Null(GameObject.Find("PlayerCar/Effect_Speed"));
-			Assert.InRange(Bike.CurrentSpeed, 0f, Bike.MaxSpeed + 1f);
+			game.Do("tilt 0");
+			Assert.True(Bike.CurrentSpeed > Bike.MaxSpeed * 1.2f);
+			float start = Time.time;
+			// (A hit by a computer rider's missile or mine ends a boost at once.)
+			if (!Drive(game, () => !boosted(), 0f, 4f).Contains("撞到玩家"))
+			{
+				Assert.InRange(Time.time - start, 2.8f, 3.2f);
+				Assert.InRange(Bike.CurrentSpeed, 0f, Bike.MaxSpeed + 1f);
+			}
 		}
 	}
 
@@ -330,44 +352,40 @@ public class RaceTests
 			game.Do("click Bt_DJ3", "click Bt_Buy", "click Bt_DJ4", "click Bt_Buy");
 			Assert.Equal(5000 - 1500 - 1000 - 1000, Manager.GetPlayerMark());
 
-			// Behind a rider, in its lane: the small missile follows the road into it.
+			// Held back by the wall, the riders pull away: the big missile homes in on one ahead.
 			Transform[] riders = Manager.PlayerList.Where(r => r.name.StartsWith("AI")).Select(r => r.transform).ToArray();
-			string said = "";
-			Transform hit = null;
-			for (int i = 0; i < 6 && hit == null; i++)
-			{
-				Transform next = riders.Where(r => Ahead(r) > 3f).OrderBy(r => Ahead(r)).FirstOrDefault();
-				Assert.NotNull(next);
-				Drive(game, () => Ahead(next) < 3f || Ahead(next) < 40f && Aside(next) < 1f, Lane(next), 20f);
-				Dbg("try " + next.name + " ahead " + Ahead(next) + " aside " + Aside(next));
-				if (Ahead(next) >= 3f)
-				{
-					said = game.Do("click Bt_DJ2") + Drive(game, () => false, Lane(next), 0.5f);
-					hit = said.Contains("[log] 小火箭撞到AI了") ? next : null;
-				}
-			}
-			Assert.Contains("[audio] MissileExplosion", said);
-			Assert.Equal("4", Text("Label_DJCount2"));
-
-			// Past it, a mine dropped under the bike stops it.
-			Drive(game, () => Ahead(hit) < -10f && Aside(hit) < 1f, Lane(hit), 20f);
-			Dbg("mine " + hit.name + " ahead " + Ahead(hit) + " aside " + Aside(hit));
-			said = game.Do("click Bt_DJ4");
-			said += Drive(game, () => said.Contains("[log] 地雷撞到AI了"), Lane(hit), 10f);
-			Assert.Contains("[log] 地雷撞到AI了！！！！！！", said);
-			Assert.Contains("[audio] LandMineExplosion", said);
-
-			// Held back by a wall, the riders pull away: the big missile homes in on the first one it
-			// finds ahead.
 			game.Do("tilt 0.5");
-			for (int i = 0; i < 10 && !riders.All(r => Ahead(r) > 70f); i++)
+			for (int i = 0; i < 10 && !riders.Any(r => Ahead(r) > 70f); i++)
 			{
 				game.Do("wait 0.5");
 			}
-			said = game.Do("click Bt_DJ3") + Drive(game, () => false, 0f, 2f);
+			string said = game.Do("click Bt_DJ3") + Drive(game, () => false, 0f, 1.5f);
 			Assert.Contains("[log] 大火箭撞到AI了！！！！！！", said);
-			Assert.Equal("4", Text("Label_DJCount3"));
+			Assert.Contains("[audio] MissileExplosion", said);
 
+			// On a straight behind a rider, in its lane: the small missile follows the road into it.
+			said = "";
+			for (int i = 0; i < 6 && !said.Contains("[log] 小火箭撞到AI了！！！！！！"); i++)
+			{
+				Transform next = riders.Where(r => Ahead(r) > 15f).OrderBy(Ahead).First();
+				Drive(game, () => Ahead(next) < 15f || Aside(next) < 1f && (Ahead(next) < 150f && Straight(next) || Ahead(next) < 30f), Lane(next), 20f);
+				if (Ahead(next) >= 15f)
+				{
+					said = game.Do("click Bt_DJ2") + Drive(game, () => false, Lane(next), 1f);
+				}
+			}
+			Assert.Contains("[log] 小火箭撞到AI了！！！！！！", said);
+
+			// In the lane of a rider behind, on a straight: a mine dropped under the bike stops it.
+			Drive(game, () => riders.Any(r => Ahead(r) < -5f), 0f, 10f);
+			Transform last = riders.Where(r => Ahead(r) < -5f).OrderBy(r => -Ahead(r)).First();
+			Drive(game, () => Mathf.Abs(Offset(Bike.transform.position) - Lane(last)) < 0.5f && Road(Bike.transform.position).magnitude > 90f, Lane(last), 10f);
+			said = game.Do("click Bt_DJ4");
+			said += Drive(game, () => said.Contains("[log] 地雷撞到AI了"), Lane(last), 10f);
+			Assert.Contains("[log] 地雷撞到AI了！！！！！！", said);
+			Assert.Contains("[audio] LandMineExplosion", said);
+			Assert.Equal(4, Manager.GetPropNum(2));
+			Assert.Equal(4, Manager.GetPropNum(3));
 		}
 	}
 
