@@ -313,6 +313,8 @@ namespace UnityEngine
 				StringBuilder line = new StringBuilder();
 				foreach (Component c in go.m_Components)
 				{
+					if (c is Behaviour b && !b.enabled)
+						continue;
 					foreach (string member in Shown)
 					{
 						MemberInfo m = (MemberInfo)c.GetType().GetField(member) ?? c.GetType().GetProperty(member);
