@@ -377,8 +377,7 @@ public class BikeController : BikeBase
       
         base.Start();      
         // Catch-up mode: reads the other rider's UserData and seeds its TotalDistance with its
-        // head start, the length of the offset projected on this bike's forward axis. With several
-        // other riders, the last one found becomes OtherPlayer.
+        // head start, the length of the offset projected on this bike's forward axis.
         if (m_GameManager.GameStyle == GameStyles.超越对手赛)
         {
             foreach (GameObject obj in  m_GameManager.PlayerList)//首先得到干扰者的信息

@@ -73,6 +73,7 @@ public class Champ : MonoBehaviour
 				//获取今日冠军时显示loading信息
 				RoomUIManager.Instance.ShowLoading (true, "正在获取排行榜信息,请稍候...");
 				ClearAllInfo ();
+				mPlayerPos = 0;
 				yield return 	StartCoroutine (IEGetCurrentPlayRankInfo ());
 				yield return new WaitForEndOfFrame ();
 				RankList = new System.Collections.Generic.List<RankInfo> ();

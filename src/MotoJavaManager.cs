@@ -133,6 +133,7 @@ public class MotoJavaManager : MonoBehaviour
 		if(tryhighlevelmoto.Equals("tryhighlevelmoto"))
 		{
 			mMotoGameManager.IsFinishTryMoto=true;
+			mMotoGameManager.CurrentMotoConfigID=SingleMotoSelect.CurrentSelectID;
 			
 			mMotoGameManager.GameStart();
 		}

@@ -53,7 +53,6 @@ public class SingleMotoSelect : MonoBehaviour
             Bt_BuyMotos.SetActive(false);
             MotoLock.SetActive(false);
             Bt_Start.SetActive(true);
-            MotoGameManager.Instance.CurrentMotoConfigID = CurrentSelectID;
 			
             MotoGameManager.Instance.FailCount = 0;
             MotoGameManager.Instance.mMotoJavaManager.ShowTryHighLevelMoto();

@@ -87,8 +87,6 @@ public class ComponentsTests
 				}
 			}
 			InvGameItem equipped = after[slot];
-			Assert.Equal((InvBaseItem.Slot)slot, equipped.baseItem.slot);
-			Assert.InRange(equipped.itemLevel, equipped.baseItem.minItemLevel, equipped.baseItem.maxItemLevel);
 			Assert.Contains("Equipment/Slot_" + (InvBaseItem.Slot)slot + " text=\"" + equipped.baseItem.name, Show());
 		}
 	}

@@ -162,9 +162,11 @@ public class MainMenuTests
 		}
 		using (Game g = new Game(true))
 		{
-			g.Do("click Bt_Net");
+			string said = g.Do("click Bt_Net");
 			Assert.NotNull(GameObject.Find("Room_Group"));
 			Assert.Equal(a[0], Manager.NetPlayerInfo.UserName);
+			// The network check answers once.
+			Assert.Equal(2, said.Split("NetOn check").Length);
 		}
 	}
 

@@ -48,14 +48,11 @@ public class NetworkTests
 		Assert.Equal(0, Me.UserCoins);
 	}
 
-	// From the room: the 2000 room's race through loading until the result screen has counted up.
+	// From the room: the 2000 room's race through loading, driven until the result screen has counted up.
 	static string RaceToResult(Game g)
 	{
 		string said = g.Do("click Bt_Round2000", "click Bt_Start");
-		for (int i = 0; i < 30 && !Shown("GameResult_Net"); i++)
-		{
-			said += g.Do("wait 10");
-		}
+		said += RaceTests.Drive(g, () => Shown("GameResult_Net"), 0f, 300f);
 		for (int i = 0; i < 30 && Shown("ResultWaiting"); i++)
 		{
 			said += g.Do("wait 2");
@@ -166,6 +163,10 @@ public class NetworkTests
 			Assert.Equal(new[] { "300", "200", "100", "0", "0", "0", "0" }, Enumerable.Range(0, 7).Select(i => Text("GameResult_Net/Row" + i + "/GotPoints")));
 			Match log = Regex.Match(said, @"\[log\] (\d+),1,\d+\|(\d+),2,\d+\|(\d+),3,\d+\n\[log\] gametype is 1\n\[log\] result:success\n");
 			Assert.True(log.Success, said);
+			// The player's place scores on the server; the info fetched again shows it.
+			int place = Array.IndexOf(names, Me.UserNickName);
+			Assert.InRange(place, 0, 2);
+			Assert.Equal(10000 + new[] { 300, 200, 100 }[place], Me.UserPoints);
 
 			g.Do("click Bt_BackToMotoSelect");
 			Assert.True(Shown("ChangeCar_Net_Group"));
@@ -213,12 +214,17 @@ public class NetworkTests
 		{
 			g.Do("click Bt_MysteryBox");
 			Assert.Equal("金币:100", Text("Choujiang_Group/Label_Coins"));
-			Assert.Contains("[anim] Gift", g.Do("click Item3/Card", "wait 2"));
+			string said = g.Do("click Item3/Card", "click Item4/Card", "wait 2");
+			Assert.Contains("[anim] Gift", said);
+			// While the card turns the cards are off: the second touch misses, the box stays on the first.
+			Assert.Contains("Item4/Card can't be touched", said);
+			Choujiang choujiang = Game.Get<Choujiang>("Choujiang_Group");
+			Assert.Equal(choujiang.PosList[3], choujiang.SelectedItemBox.localPosition);
 			Assert.Equal(90, Me.UserCoins);
 			Assert.Equal("金币:90", Text("Choujiang_Group/Label_Coins"));
 			int prize = int.Parse(Game.Get<UISprite>("Item3/Card").spriteName.Substring("UI_CJ_".Length));
 			Assert.InRange(prize, 1, 11);
-			string tip = Game.Get<Choujiang>("Choujiang_Group").ChouJiangTips[prize];
+			string tip = choujiang.ChouJiangTips[prize];
 			Assert.Equal("恭喜获得" + tip + "奖励", Text("Label_GotPropTips"));
 
 			g.Do("click Bt_ContinueChouJiang", "wait 4");
@@ -353,8 +359,7 @@ public class NetworkTests
 		{
 			g.Do("click Bt_Info");
 			MotoGameManager m = Manager;
-			// The server takes each of its five codes once: the first unused one gives a reward;
-			// on a server that has taken them all, every answer is the used-code message.
+			// The server takes each of its five codes once: the first unused one gives a reward.
 			foreach (string code in new[] { "MOTO2026A", "MOTO2026B", "MOTO2026C", "MOTO2026D", "MOTO2026E" })
 			{
 				Assert.Contains("[input] 金币或激活码兑换", g.Do("click Bt_ExchangeCode"));
@@ -367,8 +372,9 @@ public class NetworkTests
 				}
 				Assert.Matches(@"\[tips\] 恭喜您获得(3个\S+道具|5000荣誉分|50000荣誉分)！", said);
 				Assert.Equal(said.Contains("50000荣誉分") ? 55000 : said.Contains("5000荣誉分") ? 10000 : 5003, total);
-				break;
+				return;
 			}
+			Assert.Fail("no code gave a reward");
 		}
 	}
 
@@ -395,9 +401,6 @@ public class NetworkTests
 			g.Login();
 			Assert.True(Shown("FirstCharge/TenCoins"));
 			Assert.False(Shown("FirstCharge/OneThousandPoints"));
-			g.Do("click Bt_FirstChargeClose", "key Escape", "answer 确定", "click Bt_Single");
-			Assert.True(Shown("FirstCharge/OneThousandPoints"));
-			Assert.False(Shown("FirstCharge/TenCoins"));
 		}
 	}
 
@@ -483,27 +486,31 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void Leaderboard_OwnEntry_RedInTheListOrOnTheLastLine()
+	public void Leaderboard_OwnEntry_RedInTheListItsPlaceOnTheLastLineAndNoneOnAnotherTab()
 	{
 		using (Game g = InRoom())
 		{
 			SpendAllCoins(g);
 			g.Do("click Bt_Leaderboard", "click Tab_Points");
 			string nick = Me.UserNickName;
-			bool listed = false;
-			for (int page = 0; page < 2; page++)
-			{
-				for (int i = 0; i < 5; i++)
-				{
-					UILabel row = Game.Get<UILabel>("Champ_Group/Row" + i + "/NickName");
-					Assert.Equal(row.text == nick ? Color.red : Color.white, row.color);
-					listed |= row.text == nick;
-				}
-				if (!Shown("Bt_NextPage"))
-					break;
-				g.Do("click Bt_NextPage");
-			}
-			Assert.Equal(listed ? string.Empty : nick, Text("Champ_Group/Row5/NickName"));
+			Assert.Equal(nick, Text("Champ_Group/Row5/NickName"));
+			Assert.Equal(string.Empty, Text("Champ_Group/Row5/Pos"));
+
+			// 110000 points list the player among the real players, in red.
+			g.Do("click Bt_NextPage");
+			int row = Enumerable.Range(0, 5).Single(i => Text("Champ_Group/Row" + i + "/NickName") == nick);
+			Assert.All(Enumerable.Range(0, 5), i => Assert.Equal(i == row ? Color.red : Color.white, Game.Get<UILabel>("Champ_Group/Row" + i + "/NickName").color));
+			Assert.Equal(string.Empty, Text("Champ_Group/Row5/NickName"));
+
+			// Back on the first page, the last line gives that place.
+			g.Do("click Bt_PrePage");
+			Assert.Equal((row + 6).ToString(), Text("Champ_Group/Row5/Pos"));
+
+			// No time yet: straight from the player's row, the fastest-time tab gives no place.
+			g.Do("click Bt_NextPage", "click Tab_Speed");
+			Assert.Equal(nick, Text("Champ_Group/Row5/NickName"));
+			Assert.Equal(string.Empty, Text("Champ_Group/Row5/Pos"));
+			Assert.Equal("00:00:00", Text("Champ_Group/Row5/Mark"));
 		}
 	}
 

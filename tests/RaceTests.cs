@@ -54,7 +54,7 @@ public class RaceTests
 
 	// A rider watching the screen: tilts toward the road 25 units ahead, `lane` units right of its
 	// middle, never more than 0.5 (the bike leans so far that more tilt turns it less).
-	static string Drive(Game game, Func<bool> done, float lane = 0f, float seconds = 60f)
+	internal static string Drive(Game game, Func<bool> done, float lane = 0f, float seconds = 60f)
 	{
 		string said = "";
 		for (int frame = 0; frame < seconds * 30 && !done(); frame += 2)
@@ -324,12 +324,9 @@ public class RaceTests
 			game.Do("tilt 0");
 			Assert.True(Bike.CurrentSpeed > Bike.MaxSpeed * 1.2f);
 			float start = Time.time;
-			// (A hit by a computer rider's missile or mine ends a boost at once.)
-			if (!Drive(game, () => !boosted(), 0f, 4f).Contains("撞到玩家"))
-			{
-				Assert.InRange(Time.time - start, 2.8f, 3.2f);
-				Assert.InRange(Bike.CurrentSpeed, 0f, Bike.MaxSpeed + 1f);
-			}
+			Drive(game, () => !boosted(), 0f, 4f);
+			Assert.InRange(Time.time - start, 2.8f, 3.2f);
+			Assert.InRange(Bike.CurrentSpeed, 0f, Bike.MaxSpeed + 1f);
 		}
 	}
 

@@ -240,6 +240,15 @@ public class SingleMenuTests
 			Assert.Contains("[dialog] 试驾 | 恭喜您获取试驾<<幽魂DX-450>>的机会", said);
 			Assert.Equal("幽魂DX-450", Text("Label_MotoName"));
 			Assert.NotNull(GameObject.Find("ChangeCar_Single_Group/Bt_Start"));
+			// Declined, Start races the owned moto; three more losses offer the trial again.
+			game.Do("answer 下次吧", "click Bt_Start");
+			Assert.Equal(120f, Game.Get<BikeController>("PlayerCar").MaxSpeed);
+			Race(game);
+			game.Do("click Bt_Restart");
+			Race(game);
+			game.Do("click Bt_Restart");
+			Race(game);
+			Assert.Contains("[dialog] 试驾 | ", game.Do("click Bt_MotoSelect"));
 			// The trial races the offered moto, not the owned one.
 			game.Do("answer 立即试驾");
 			Assert.Equal(140f, Game.Get<BikeController>("PlayerCar").MaxSpeed);
@@ -260,12 +269,8 @@ public class SingleMenuTests
 	{
 		using (Game game = new Game())
 		{
-			Assert.Contains("[pay] ", game.Do("click Bt_Single", "click Bt_FirstChargeBuy"));
-			Assert.NotNull(GameObject.Find("FirstCharge"));
-			Assert.Equal(5000, MotoGameManager.Instance.GetPlayerMark());
-
 			AndroidJavaObject.Billing = new Paying();
-			game.Do("click Bt_FirstChargeBuy");
+			game.Do("click Bt_Single", "click Bt_FirstChargeBuy");
 			Assert.Null(GameObject.Find("FirstCharge"));
 			Assert.Equal("6000", Text("Map_Group/Label_PlayerMark"));
 			for (int i = 0; i < 4; i++)

@@ -9,7 +9,8 @@ namespace GameServer
         public static void Main(string[] args)
         {
             int port = int.Parse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAMESERVER_PORT") ?? "60043");
-            Server.Start(port);
+            if (!Server.Start(port))
+                return;
             Console.WriteLine("game server stand-in on http://localhost:" + port + "/");
             Thread.Sleep(Timeout.Infinite);
         }

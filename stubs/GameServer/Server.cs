@@ -22,11 +22,12 @@ namespace GameServer
 
         // Starts serving on http://localhost:PORT/ and http://127.0.0.1:PORT/ in the background.
         // A second call does nothing; when the port is taken (another stand-in serves) it returns quietly.
-        public static void Start(int port)
+        // True while this process serves.
+        public static bool Start(int port)
         {
             lock (startLock)
             {
-                if (started) return;
+                if (started) return listener.IsListening;
                 started = true;
                 store = new Store(ConfigDir);
                 listener = new HttpListener();
@@ -36,9 +37,10 @@ namespace GameServer
                 catch (Exception e) when (e is HttpListenerException || e is SocketException)
                 {
                     Console.Error.WriteLine("game server stand-in: port " + port + " not free (" + e.Message + "), leaving it to the one there");
-                    return;
+                    return false;
                 }
                 new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start();
+                return true;
             }
         }
 

@@ -29,6 +29,8 @@ namespace GameServer
         }
 
         const int NewCoins = 100, NewPoints = 10000, CjCost = 10;
+        // Points for ranks 1-3 of a network race, by game type 1-3 (the room's entry points).
+        static readonly int[] RankPoints = { 300, 200, 100, 800, 500, 300, 3000, 2000, 1000 };
         static readonly string[] Codes = { "MOTO2026A", "MOTO2026B", "MOTO2026C", "MOTO2026D", "MOTO2026E" };
 
         // The lottery's prizes, index 1-11 (the card sprites UI_CJ_1..11): props 1-4 (speed, big missile,
@@ -52,8 +54,6 @@ namespace GameServer
 
         readonly object gate = new object();
         readonly List<User> users = new List<User>();
-        readonly List<KeyValuePair<string, string>> feedback = new List<KeyValuePair<string, string>>();
-        readonly List<KeyValuePair<int, int>> joins = new List<KeyValuePair<int, int>>();
         readonly List<GameLog> logs = new List<GameLog>();
         readonly HashSet<string> usedCodes = new HashSet<string>();
         readonly List<int> propPrices, netMotoPrices;
@@ -137,13 +137,11 @@ namespace GameServer
                     case "feedback":
                         if ((refused = Check(F("username"), F("pass"), out user)) != null) return refused;
                         if (F("content").Trim().Length == 0) return "反馈内容不能为空！";
-                        feedback.Add(new KeyValuePair<string, string>(user.Name, F("content")));
                         return "success";
 
                     case "joinnetgame":
                         if ((refused = Check(F("username"), F("pass"), out user)) != null) return refused;
                         if (N("gametype") < 1 || N("gametype") > 3) return "比赛类型不正确！";
-                        joins.Add(new KeyValuePair<int, int>(user.Id, N("gametype")));
                         return "success";
 
                     case "getrobots":
@@ -227,6 +225,12 @@ namespace GameServer
                         }
                         if (entries.Count == 0) return "游戏记录格式不正确！";
                         logs.AddRange(entries);
+                        foreach (GameLog log in entries)
+                        {
+                            user = users.Find(u => u.Id == log.UserId);
+                            if (user != null && type >= 1 && type <= 3 && log.Rank >= 1 && log.Rank <= 3)
+                                user.Points += RankPoints[(type - 1) * 3 + log.Rank - 1];
+                        }
                         return "success";
                     }
 

@@ -109,6 +109,7 @@ namespace UnityEngine
 					open.Add(new Dialog { input = true, functionback = a[3], sure = a[4], cancel = a[5] });
 					break;
 				case "UpdateNetWorkState/0":
+					break;
 				case "GetNetworkState/0":
 					Send("NetOn", "true");
 					break;

@@ -6,11 +6,7 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	public sealed class AnimationClip : Object
@@ -45,17 +41,11 @@ namespace UnityEngine
 
 		AnimationClip defaultClip;
 		List<AnimationState> states;
-		AnimationState playing;
 
 		public AnimationClip clip
 		{
 			get { return defaultClip ?? (States().Count > 0 ? states[0].clip : null); }
 			set { defaultClip = value; }
-		}
-
-		public bool isPlaying
-		{
-			get { return playing != null; }
 		}
 
 		public AnimationState this[string name]
@@ -90,7 +80,6 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			playing = state;
 			PlayerLoop.Out.WriteLine("[anim] " + state.name);
 			return true;
 		}

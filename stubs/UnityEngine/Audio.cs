@@ -12,16 +12,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public bool mute;
-		public bool loop;
-
-		bool playing;
-
-		public bool isPlaying
-		{
-			get { return playing && enabled && gameObject.activeInHierarchy; }
-		}
 
 		public void Play()
 		{
@@ -29,18 +19,15 @@ namespace UnityEngine
 			{
 				return;
 			}
-			playing = true;
 			Heard(clip);
 		}
 
 		public void Pause()
 		{
-			playing = false;
 		}
 
 		public void Stop()
 		{
-			playing = false;
 		}
 
 		public void PlayOneShot(AudioClip clip)
@@ -53,10 +40,7 @@ namespace UnityEngine
 
 		void Heard(AudioClip sound)
 		{
-			if (volume > 0f && !mute)
-			{
-				PlayerLoop.Out.WriteLine("[audio] " + sound.name);
-			}
+			PlayerLoop.Out.WriteLine("[audio] " + sound.name);
 		}
 	}
 }

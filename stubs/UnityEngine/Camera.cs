@@ -8,7 +8,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		// The enabled camera on an active object tagged MainCamera.

@@ -58,10 +58,8 @@ namespace UnityEngine
 		public float stepOffset = 0.3f;
 
 		Vector3 lastVelocity;
-		CollisionFlags lastFlags;
 
 		public Vector3 velocity { get { return lastVelocity; } }
-		public bool isGrounded { get { return (lastFlags & CollisionFlags.CollidedBelow) != 0; } }
 
 		internal override Shape GetShape()
 		{
@@ -74,8 +72,7 @@ namespace UnityEngine
 
 		public bool SimpleMove(Vector3 speed)
 		{
-			Move((new Vector3(speed.x, 0f, speed.z) + Physics.gravity) * Time.deltaTime);
-			return isGrounded;
+			return (Move((new Vector3(speed.x, 0f, speed.z) + Physics.gravity) * Time.deltaTime) & CollisionFlags.CollidedBelow) != 0;
 		}
 
 		public CollisionFlags Move(Vector3 motion)
@@ -151,11 +148,7 @@ namespace UnityEngine
 					flags |= CollisionFlags.CollidedSides;
 					if (hitWalls.Add(i))
 					{
-						float px, pz;
-						b.ToWorld(kx, kz, out px, out pz);
-						Vector3 normal = new Vector3(nx * b.cos + nz * b.sin, 0f, -nx * b.sin + nz * b.cos);
-						float py = Math.Clamp(me.c.y, b.bottom, b.top);
-						hits.Add(new ControllerColliderHit(boxes[i], new Vector3(px, py, pz), normal, motion));
+						hits.Add(new ControllerColliderHit(boxes[i].gameObject));
 					}
 				}
 			}
@@ -194,7 +187,6 @@ namespace UnityEngine
 			Vector3 end = start + new Vector3(x - me.c.x, bottom1 - bottom0, z - me.c.z);
 			transform.position = end;
 			lastVelocity = Time.deltaTime > 0f ? (end - start) / Time.deltaTime : Vector3.zero;
-			lastFlags = flags;
 			foreach (ControllerColliderHit hit in hits)
 			{
 				gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
@@ -218,19 +210,12 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		internal ControllerColliderHit(Collider collider, Vector3 point, Vector3 normal, Vector3 motion)
+		internal ControllerColliderHit(GameObject gameObject)
 		{
-			this.collider = collider;
-			this.point = point;
-			this.normal = normal;
-			moveDirection = motion.normalized;
+			this.gameObject = gameObject;
 		}
 
-		public Collider collider { get; private set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Vector3 point { get; private set; }
-		public Vector3 normal { get; private set; }
-		public Vector3 moveDirection { get; private set; }
+		public GameObject gameObject { get; private set; }
 	}
 
 	// Sent only with rigidbodies, which the game does not use; kept for OnCollisionEnter's signature.

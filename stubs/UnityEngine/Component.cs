@@ -1,6 +1,4 @@
 // Stands in for Unity's Component and Behaviour: what is attached to a GameObject, and what can be switched on and off.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -16,26 +14,12 @@ namespace UnityEngine
 			set { m_GameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
-
 		public T GetComponent<T>() where T : Component => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T[] GetComponentsInChildren<T>() where T : Component => m_GameObject.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 
 		public AudioSource audio => m_GameObject.audio;
 		public Collider collider => m_GameObject.collider;
 		public Camera camera => m_GameObject.camera;
 		public Animation animation => m_GameObject.animation;
-
-		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 	}
 
 	public class Behaviour : Component

@@ -11,10 +11,6 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_InScene;	// false for a prefab's template, which never runs
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
 		}
@@ -87,16 +83,15 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component => GetComponent(typeof(T)) as T;
 		public Component GetComponent(Type type) => m_Components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c));
-		// This object's and, depth first, its children's; inactive objects are left out unless asked for.
-		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => Collect(this, includeInactive, new List<T>()).ToArray();
+		// This object's and, depth first, its children's; inactive objects are left out.
+		public T[] GetComponentsInChildren<T>() where T : Component => Collect(this, new List<T>()).ToArray();
 
-		static List<T> Collect<T>(GameObject go, bool includeInactive, List<T> list) where T : Component
+		static List<T> Collect<T>(GameObject go, List<T> list) where T : Component
 		{
-			if (includeInactive || go.activeInHierarchy)
+			if (go.activeInHierarchy)
 			{
 				list.AddRange(go.m_Components.OfType<T>().Where(c => !c.m_Destroyed));
-				go.transform.m_Children.ForEach(t => Collect(t.m_GameObject, includeInactive, list));
+				go.transform.m_Children.ForEach(t => Collect(t.m_GameObject, list));
 			}
 			return list;
 		}

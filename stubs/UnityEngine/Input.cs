@@ -8,16 +8,14 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static readonly Queue<Action> s_Steps = new Queue<Action>();	// what each coming frame brings
-		static bool s_Down, s_Held, s_Up;
+		static bool s_Down, s_Up;
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Vector3 acceleration { get; internal set; }
 
 		// A key goes down and up within one frame.
 		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key);
-		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
-		public static bool GetMouseButton(int button) => button == 0 && s_Held;
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
 
 		internal static int PendingFrames => s_Steps.Count;
@@ -36,16 +34,16 @@ namespace UnityEngine
 		internal static void Drag(float x1, float y1, float x2, float y2)
 		{
 			mousePosition = new Vector3(x1, y1, 0f);
-			s_Down = s_Held = true;
+			s_Down = true;
 			s_Steps.Enqueue(() => mousePosition = new Vector3(x2, y2, 0f));
-			s_Steps.Enqueue(() => { s_Held = false; s_Up = true; });
+			s_Steps.Enqueue(() => s_Up = true);
 		}
 
 		internal static void Clear()
 		{
 			s_Keys.Clear();
 			s_Steps.Clear();
-			s_Down = s_Held = s_Up = false;
+			s_Down = s_Up = false;
 			mousePosition = acceleration = Vector3.zero;
 		}
 	}

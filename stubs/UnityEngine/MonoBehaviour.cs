@@ -32,9 +32,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => PlayerLoop.s_Invokes.Add((this, methodName, Time.timeAsDouble + time));
 		public void CancelInvoke() => PlayerLoop.s_Invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => PlayerLoop.s_Invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking() => PlayerLoop.s_Invokes.Exists(i => i.owner == this);
-		public bool IsInvoking(string methodName) => PlayerLoop.s_Invokes.Exists(i => i.owner == this && i.method == methodName);
 
 		// Awake the first time, then OnEnable when enabled.
 		internal void Wake()

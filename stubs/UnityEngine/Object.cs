@@ -25,10 +25,9 @@ namespace UnityEngine
 
 		// A GameObject (or a component's, with all its children) is deep-copied into the scene and
 		// wakes up inside this call; other objects are copied field by field.
-		public static Object Instantiate(Object original) => Clone(original, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
+		public static Object Instantiate(Object original) => Clone(original);
 
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		static Object Clone(Object original)
 		{
 			if (!Alive(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -40,7 +39,7 @@ namespace UnityEngine
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			GameObject clone = Prefab.Clone(source, position, rotation);
+			GameObject clone = Prefab.Clone(source);
 			return component == null ? clone : clone.m_Components[source.m_Components.IndexOf(component)];
 		}
 

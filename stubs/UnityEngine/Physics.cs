@@ -255,18 +255,6 @@ namespace UnityEngine
 		};
 		static int nextLayer = 8;
 
-		public int value;
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.value;
-		}
-
-		public static implicit operator LayerMask(int value)
-		{
-			return new LayerMask { value = value };
-		}
-
 		// Builtin names keep Unity's numbers; any other name gets the next free layer from 8 on its first use.
 		public static int NameToLayer(string layerName)
 		{

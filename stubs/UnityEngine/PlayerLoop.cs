@@ -221,11 +221,13 @@ namespace UnityEngine
 				case "":
 					return;
 				case "click":
-					ToObject(rest, go => go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver));
+					Touch(rest, go => go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver));
 					break;
 				case "press":
+					Touch(rest, go => go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
+					break;
 				case "release":
-					ToObject(rest, go => go.SendMessage("OnPress", command == "press", SendMessageOptions.DontRequireReceiver));
+					ToObject(rest, go => go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver));
 					break;
 				case "type":
 					string name = rest.Split(' ')[0], text = rest.Substring(name.Length).TrimStart();
@@ -285,6 +287,19 @@ namespace UnityEngine
 				GameObject go = GameObject.Find(name);
 				if (go == null)
 					Print("no active object " + name);
+				else
+					action(go);
+			});
+		}
+
+		// A finger can't touch an object whose collider is switched off (NGUI touches through colliders).
+		static void Touch(string name, Action<GameObject> action)
+		{
+			ToObject(name, go =>
+			{
+				Collider c = go.GetComponent<Collider>();
+				if (c != null && !c.enabled)
+					Print(name + " can't be touched: its collider is off");
 				else
 					action(go);
 			});

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		// A line each: type (s, i or f), key, value, tab-separated; \ tab CR LF escaped.
+		// A line each: type (s or i), key, value, tab-separated; \ tab CR LF escaped.
 		static readonly Dictionary<string, string> s_Values = new Dictionary<string, string>();	// key -> type + value
 		static string s_File;
 
@@ -36,21 +36,10 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static string GetString(string key) => GetString(key, "");
-		public static string GetString(string key, string defaultValue) => Get(key, 's') ?? defaultValue;
-		public static int GetInt(string key) => GetInt(key, 0);
-		public static int GetInt(string key, int defaultValue) => Get(key, 'i') is string v ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Get(key, 'f') is string v ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
+		public static string GetString(string key) => Get(key, 's') ?? "";
+		public static int GetInt(string key) => Get(key, 'i') is string v ? int.Parse(v, CultureInfo.InvariantCulture) : 0;
 		public static void SetString(string key, string value) => Set(key, 's', value ?? "");
 		public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-		public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
 
 		public static void DeleteAll()
 		{

@@ -1,5 +1,6 @@
-// Stands in for Unity's prefab assets: reads Resources/**/NAME.prefab (XML, see CONTRACT.md) into a
-// template object that never runs, and deep-copies a template or a scene object for Instantiate.
+// Stands in for Unity's prefab assets: reads Resources/**/NAME.prefab (XML: nested <GameObject>
+// elements, any other element a component, attributes the values of members) into a template
+// object that never runs, and deep-copies a template or a scene object for Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,8 +52,7 @@ namespace UnityEngine
 				{
 					case "name": break;
 					case "active": go.m_ActiveSelf = Bool(v); break;
-					case "layer": go.layer = int.TryParse(v, out int layer) ? layer : LayerMask.NameToLayer(v); break;
-					case "tag": go.tag = v; break;
+					case "layer": go.layer = LayerMask.NameToLayer(v); break;
 					case "localPosition": go.transform.m_LocalPosition = Vector(v); break;
 					case "localEulerAngles": go.transform.m_LocalRotation = Quaternion.Euler(Vector(v)); break;
 					case "localScale": go.transform.m_LocalScale = Vector(v); break;
@@ -200,7 +200,7 @@ namespace UnityEngine
 
 		// A deep copy in the scene: every field of every component copied, references into the
 		// original turned to the copy's, "/Name" references looked up now; then Awake and OnEnable.
-		internal static GameObject Clone(GameObject original, Vector3? position, Quaternion? rotation)
+		internal static GameObject Clone(GameObject original)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CopyTree(original, map);
@@ -215,10 +215,6 @@ namespace UnityEngine
 				foreach (SceneRef r in refs.Where(r => map.ContainsKey(r.component)))
 					SetSceneRef((Component)map[r.component], r);
 			}
-			if (position.HasValue)
-				clone.transform.position = position.Value;
-			if (rotation.HasValue)
-				clone.transform.rotation = rotation.Value;
 			Enter(clone);
 			clone.Changed(false);
 			return clone;

@@ -5,14 +5,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		const int StartSeed = 12345;
-		static int s_Seed = StartSeed;
 		static System.Random s_Random = new System.Random(StartSeed);
-
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { s_Random = new System.Random(s_Seed = value); }
-		}
 
 		public static float value => (float)(s_Random.Next(1 << 24) / (double)((1 << 24) - 1));
 		public static float Range(float min, float max) => min + (max - min) * value;
@@ -20,7 +13,7 @@ namespace UnityEngine
 
 		internal static void Restart()
 		{
-			seed = StartSeed;
+			s_Random = new System.Random(StartSeed);
 		}
 	}
 }

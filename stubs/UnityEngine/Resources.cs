@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 		public override string ToString() => text;
 	}
 
@@ -53,7 +52,7 @@ namespace UnityEngine
 				case ".xml":
 				case ".txt":
 					byte[] data = File.ReadAllBytes(file);
-					return new TextAsset { name = name, text = new StreamReader(new MemoryStream(data), true).ReadToEnd(), bytes = data };
+					return new TextAsset { name = name, text = new StreamReader(new MemoryStream(data), true).ReadToEnd() };
 				case ".png":
 				case ".jpg":
 					Texture2D texture = new Texture2D(2, 2) { name = name };

@@ -1,10 +1,9 @@
 // Stands in for Unity's Transform: position, rotation and scale along the parent chain, and the children.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_LocalPosition = Vector3.zero;
 		internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -48,7 +47,6 @@ namespace UnityEngine
 		static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(b.x == 0f ? a.x : a.x / b.x, b.y == 0f ? a.y : a.y / b.y, b.z == 0f ? a.z : a.z / b.z);
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
@@ -88,21 +86,10 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 		public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
 
-		public void Rotate(Vector3 eulerAngles) => Rotate(Quaternion.Euler(eulerAngles), Space.Self);
-		public void Rotate(Vector3 eulerAngles, Space relativeTo) => Rotate(Quaternion.Euler(eulerAngles), relativeTo);
-		public void Rotate(Vector3 axis, float angle) => Rotate(Quaternion.AngleAxis(angle, axis), Space.Self);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo) => Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
-
-		void Rotate(Quaternion q, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				m_LocalRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
+		public void Rotate(Vector3 eulerAngles) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
+		public void Rotate(Vector3 axis, float angle) => m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
 
 		// Turns position and rotation about a world axis through a world point.
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -115,7 +102,6 @@ namespace UnityEngine
 		public int childCount => m_Children.Count;
 		public int GetChildCount() => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
-		public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 
 		// A child by name, or by a path of names ("A/B"); inactive ones too.
 		public Transform Find(string name)

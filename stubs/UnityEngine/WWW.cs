@@ -19,11 +19,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
-		public string url { get; private set; }
 		public byte[] bytes { get; private set; } = new byte[0];
 		// null after a 2xx answer, else the status or why there was no answer.
 		public string error { get; private set; }
-		public bool isDone => true;
 
 		public WWW(string url) : this(url, null)
 		{
@@ -32,7 +30,6 @@ namespace UnityEngine
 		// A form is POSTed as application/x-www-form-urlencoded, UTF-8.
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			try
 			{
 				HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url.Contains("://") ? url : "http://" + url);
