@@ -36,7 +36,7 @@ public class Room : MonoBehaviour
 		
         PlayerNickName.text = username;
         PlayerPoints.text = "积分:" + MotoGameManager.Instance.NetPlayerInfo.UserPoints;
-        PlayerHead.mainTexture = Resources.Load("Heads/" + MotoGameManager.Instance.NetPlayerInfo.HeadID) as Texture;
+        UpdateHeadPhoto();
 
 		if (!PlayerPrefs.HasKey(GlobalVariables.FirstChargeKey) && !HasShowCharge)
 		{

@@ -9,6 +9,15 @@ using UnityEngine;
 /// </summary>
 public sealed class Game : IDisposable
 {
+	// A billing that pays, for the paid paths: only tests set it.
+	public sealed class Paying : IMmBilling
+	{
+		public bool Pay(string paycode)
+		{
+			return true;
+		}
+	}
+
 	static readonly IMmBilling Unpaid = AndroidJavaObject.Billing;
 	readonly StringWriter output = new StringWriter();
 
@@ -57,6 +66,12 @@ public sealed class Game : IDisposable
 	{
 		GameObject go = GameObject.Find(name);
 		return go == null ? null : go.GetComponent<T>();
+	}
+
+	// A label's text.
+	public static string Text(string name)
+	{
+		return Get<UILabel>(name).text;
 	}
 
 	public void Login()

@@ -21,11 +21,6 @@ public class NetworkTests
 		get { return Manager.NetPlayerInfo; }
 	}
 
-	static string Text(string name)
-	{
-		return Game.Get<UILabel>(name).text;
-	}
-
 	static bool Shown(string name)
 	{
 		return GameObject.Find(name) != null;
@@ -68,8 +63,8 @@ public class NetworkTests
 		using (Game g = new Game())
 		{
 			g.Login();
-			Assert.Equal(Me.UserNickName, Text("Room_Group/Label_NickName"));
-			Assert.Equal("积分:10000", Text("Room_Group/Label_Points"));
+			Assert.Equal(Me.UserNickName, Game.Text("Room_Group/Label_NickName"));
+			Assert.Equal("积分:10000", Game.Text("Room_Group/Label_Points"));
 			Assert.Equal("0", Game.Get<UITexture>("Room_Group/PlayerHead").mainTexture.name);
 			Assert.NotNull(Me.UserProps);
 			Assert.True(Shown("FirstCharge"));
@@ -103,20 +98,20 @@ public class NetworkTests
 			Assert.Contains("[tips] 初级场只能选择第一辆摩托噢！", g.Do("click Logo1"));
 			Assert.Equal(0, NetMotoSelect.CurrentSelectID);
 			g.Do("key Escape", "click Bt_Round5000");
-			Assert.Equal("积分:10000 金币:100", Text("Label_PlayerMoney"));
-			Assert.Equal(Me.UserNickName + "(" + Me.UserName + ")", Text("Label_PlayerName"));
+			Assert.Equal("积分:10000 金币:100", Game.Text("Label_PlayerMoney"));
+			Assert.Equal(Me.UserNickName + "(" + Me.UserName + ")", Game.Text("Label_PlayerName"));
 
 			g.Do("drag 400 300 200 300");
 			Assert.Equal(1, NetMotoSelect.CurrentSelectID);
 			Assert.Equal("UI_MotoLogo1_1", Game.Get<UISprite>("Logo1").spriteName);
-			Assert.Equal("幽魂DX-450", Text("Label_MotoName"));
-			Assert.Equal("8000积分", Text("Label_TrainingMark"));
+			Assert.Equal("幽魂DX-450", Game.Text("Label_MotoName"));
+			Assert.Equal("8000积分", Game.Text("Label_TrainingMark"));
 			Assert.False(Shown("ChangeCar_Net_Group/Bt_Start"));
 			Assert.True(Shown("MotoLock"));
 
 			Assert.Contains("[tips] 恭喜你，摩托车购买成功！", g.Do("click Bt_BuyMotos"));
 			Assert.Contains(Me.UserProps, p => p.PropID == 11);
-			Assert.Equal("积分:2000 金币:100", Text("Label_PlayerMoney"));
+			Assert.Equal("积分:2000 金币:100", Game.Text("Label_PlayerMoney"));
 			Assert.True(Shown("ChangeCar_Net_Group/Bt_Start"));
 			Assert.False(Shown("MotoLock"));
 			Assert.Equal(1, Manager.CurrentMotoConfigID);
@@ -143,9 +138,9 @@ public class NetworkTests
 			string[] riders = { "AILeft1", "AILeft2", "AILeft3", "AIRight1", "AIRight2", "AIRight3" };
 			for (int i = 0; i < 6; i++)
 			{
-				Assert.Equal(Manager.AIPlayerInfoList[i].UserNickName, Text(riders[i] + "/PlayerName"));
+				Assert.Equal(Manager.AIPlayerInfoList[i].UserNickName, Game.Text(riders[i] + "/PlayerName"));
 			}
-			Assert.Equal(Me.UserNickName, Text("PlayerCar/PlayerName"));
+			Assert.Equal(Me.UserNickName, Game.Text("PlayerCar/PlayerName"));
 		}
 	}
 
@@ -155,12 +150,12 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			string said = RaceToResult(g);
-			string[] names = Enumerable.Range(0, 7).Select(i => Text("GameResult_Net/Row" + i + "/NickName")).ToArray();
+			string[] names = Enumerable.Range(0, 7).Select(i => Game.Text("GameResult_Net/Row" + i + "/NickName")).ToArray();
 			Assert.Equal(Manager.AIPlayerInfoList.Select(r => r.UserNickName).Append(Me.UserNickName).OrderBy(n => n), names.OrderBy(n => n));
-			string[] times = Enumerable.Range(0, 7).Select(i => Text("GameResult_Net/Row" + i + "/UsedTime")).ToArray();
+			string[] times = Enumerable.Range(0, 7).Select(i => Game.Text("GameResult_Net/Row" + i + "/UsedTime")).ToArray();
 			Assert.All(times, t => Assert.Matches(@"^\d\d:\d\d:\d\d$", t));
 			Assert.Equal(times.OrderBy(t => t, StringComparer.Ordinal), times);
-			Assert.Equal(new[] { "300", "200", "100", "0", "0", "0", "0" }, Enumerable.Range(0, 7).Select(i => Text("GameResult_Net/Row" + i + "/GotPoints")));
+			Assert.Equal(new[] { "300", "200", "100", "0", "0", "0", "0" }, Enumerable.Range(0, 7).Select(i => Game.Text("GameResult_Net/Row" + i + "/GotPoints")));
 			Match log = Regex.Match(said, @"\[log\] (\d+),1,\d+\|(\d+),2,\d+\|(\d+),3,\d+\n\[log\] gametype is 1\n\[log\] result:success\n");
 			Assert.True(log.Success, said);
 			// The player's place scores on the server; the info fetched again shows it.
@@ -181,23 +176,23 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			g.Do("click Bt_Shop", "click Bt_DH10", "press Bt_DHAdd", "release Bt_DHAdd");
-			Assert.Equal("11000积分", Text("Label_DHPoints"));
-			Assert.Equal("所需金币:11金币", Text("Label_DHNeedPoints"));
+			Assert.Equal("11000积分", Game.Text("Label_DHPoints"));
+			Assert.Equal("所需金币:11金币", Game.Text("Label_DHNeedPoints"));
 			Assert.Contains("[tips] 恭喜您，积分兑换成功！", g.Do("click Bt_DuiHuan"));
 			Assert.Equal(89, Me.UserCoins);
 			Assert.Equal(21000, Me.UserPoints);
 
 			g.Do("click Bt_DJ2");
-			Assert.Equal("烈火飞弹", Text("StoreBox/Label_PropName"));
+			Assert.Equal("烈火飞弹", Game.Text("StoreBox/Label_PropName"));
 			Assert.Equal("UI_Skill_02", Game.Get<UISprite>("StoreBox/PropTex").spriteName);
 			g.Do("press Bt_PropAdd", "release Bt_PropAdd");
-			Assert.Equal("6", Text("StoreBox/Label_PropCount"));
-			Assert.Equal("1800积分", Text("StoreBox/Label_PropPrice"));
+			Assert.Equal("6", Game.Text("StoreBox/Label_PropCount"));
+			Assert.Equal("1800积分", Game.Text("StoreBox/Label_PropPrice"));
 			Assert.Contains("[tips] 恭喜您，道具购买成功！", g.Do("click Bt_BuyProp"));
 			Assert.False(Shown("StoreBox"));
 			g.Do("key Escape", "click Bt_Info");
-			Assert.Equal("积分:19200", Text("Information_Group/Label_Points"));
-			Assert.Equal("6", Text("Label_Prop2"));
+			Assert.Equal("积分:19200", Game.Text("Information_Group/Label_Points"));
+			Assert.Equal("6", Game.Text("Label_Prop2"));
 
 			g.Do("click Bt_InfoBack", "click Bt_Shop", "click Bt_CzRight");
 			Assert.Equal(Vector3.zero, GameObject.Find("Cz/CzRight").transform.localPosition);
@@ -213,7 +208,7 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			g.Do("click Bt_MysteryBox");
-			Assert.Equal("金币:100", Text("Choujiang_Group/Label_Coins"));
+			Assert.Equal("金币:100", Game.Text("Choujiang_Group/Label_Coins"));
 			string said = g.Do("click Item3/Card", "click Item4/Card", "wait 2");
 			Assert.Contains("[anim] Gift", said);
 			// While the card turns the cards are off: the second touch misses, the box stays on the first.
@@ -221,14 +216,14 @@ public class NetworkTests
 			Choujiang choujiang = Game.Get<Choujiang>("Choujiang_Group");
 			Assert.Equal(choujiang.PosList[3], choujiang.SelectedItemBox.localPosition);
 			Assert.Equal(90, Me.UserCoins);
-			Assert.Equal("金币:90", Text("Choujiang_Group/Label_Coins"));
+			Assert.Equal("金币:90", Game.Text("Choujiang_Group/Label_Coins"));
 			int prize = int.Parse(Game.Get<UISprite>("Item3/Card").spriteName.Substring("UI_CJ_".Length));
 			Assert.InRange(prize, 1, 11);
 			string tip = choujiang.ChouJiangTips[prize];
-			Assert.Equal("恭喜获得" + tip + "奖励", Text("Label_GotPropTips"));
+			Assert.Equal("恭喜获得" + tip + "奖励", Game.Text("Label_GotPropTips"));
 
 			g.Do("click Bt_ContinueChouJiang", "wait 4");
-			Assert.Equal("每次抽奖将消耗10金币", Text("Label_GotPropTips"));
+			Assert.Equal("每次抽奖将消耗10金币", Game.Text("Label_GotPropTips"));
 			Assert.All(Enumerable.Range(0, 10), i => Assert.Equal("UI_CJ_0", Game.Get<UISprite>("Item" + i + "/Card").spriteName));
 			Assert.Equal(90, Me.UserCoins);
 		}
@@ -240,10 +235,10 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			g.Do("click Bt_HuoDong");
-			Assert.Equal(new[] { "每日抽奖", "积分兑换", "排行榜争霸" }, Enumerable.Range(0, 3).Select(i => Text("item" + i + "/TitleLabel")));
+			Assert.Equal(new[] { "每日抽奖", "积分兑换", "排行榜争霸" }, Enumerable.Range(0, 3).Select(i => Game.Text("item" + i + "/TitleLabel")));
 			Assert.NotNull(Game.Get<UITexture>("item2/Background").mainTexture);
 			g.Do("click item1");
-			Assert.Equal("1金币可兑换1000积分，用积分购买道具和摩托车。", Text("DetailLabel"));
+			Assert.Equal("1金币可兑换1000积分，用积分购买道具和摩托车。", Game.Text("DetailLabel"));
 			Assert.False(Shown("UIPanel_Activitys"));
 			g.Do("click Bt_HuoDongBack");
 			Assert.False(Shown("DetailLabel"));
@@ -260,7 +255,7 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			g.Do("click Bt_KeFu");
-			Assert.Equal("手机|账号:" + Me.UserName, Text("Label_Account"));
+			Assert.Equal("手机|账号:" + Me.UserName, Game.Text("Label_Account"));
 			Assert.Contains("[tips] 感谢您的宝贵意见,您已提交成功!", g.Do("type Input_Contact 比赛很好玩", "click Bt_PostContact"));
 		}
 	}
@@ -293,27 +288,27 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			g.Do("click Bt_Leaderboard");
-			Assert.Equal("金牌数量", Text("Label_RankType"));
+			Assert.Equal("金牌数量", Game.Text("Label_RankType"));
 			Assert.Equal("UI_Rank_WinnerN", Game.Get<UISprite>("Tab_Winner").spriteName);
-			Assert.Equal("风驰电掣", Text("Champ_Group/Row0/NickName"));
-			Assert.Equal("12", Text("Champ_Group/Row0/Mark"));
-			Assert.Equal(Me.UserNickName, Text("Champ_Group/Row5/NickName"));
+			Assert.Equal("风驰电掣", Game.Text("Champ_Group/Row0/NickName"));
+			Assert.Equal("12", Game.Text("Champ_Group/Row0/Mark"));
+			Assert.Equal(Me.UserNickName, Game.Text("Champ_Group/Row5/NickName"));
 
 			g.Do("click Tab_Speed");
-			Assert.Equal("最快时间", Text("Label_RankType"));
+			Assert.Equal("最快时间", Game.Text("Label_RankType"));
 			Assert.Equal("UI_Rank_SpeedN", Game.Get<UISprite>("Tab_Speed").spriteName);
 			Assert.Equal("UI_Rank_WinnerC", Game.Get<UISprite>("Tab_Winner").spriteName);
-			Assert.Equal("01:35:23", Text("Champ_Group/Row0/Mark"));
+			Assert.Equal("01:35:23", Game.Text("Champ_Group/Row0/Mark"));
 
 			g.Do("click Tab_Points");
-			Assert.Equal("积分", Text("Label_RankType"));
-			Assert.Equal("168000", Text("Champ_Group/Row0/Mark"));
+			Assert.Equal("积分", Game.Text("Label_RankType"));
+			Assert.Equal("168000", Game.Text("Champ_Group/Row0/Mark"));
 			Assert.False(Shown("Bt_PrePage"));
 			g.Do("click Bt_NextPage");
-			Assert.Equal("6", Text("Champ_Group/Row0/Pos"));
+			Assert.Equal("6", Game.Text("Champ_Group/Row0/Pos"));
 			Assert.True(Shown("Bt_PrePage"));
 			g.Do("click Bt_PrePage");
-			Assert.Equal("1", Text("Champ_Group/Row0/Pos"));
+			Assert.Equal("1", Game.Text("Champ_Group/Row0/Pos"));
 		}
 	}
 
@@ -346,9 +341,9 @@ public class NetworkTests
 			Assert.Contains("[input] 更改昵称", g.Do("click Bt_NickName"));
 			Assert.Contains("[tips] 恭喜您，昵称更改成功！", g.Do("answer 新昵称很长很长很长很长的名字"));
 			Assert.Equal("新昵称很长很长", Me.UserNickName);
-			Assert.Equal("呢称:新昵称很长很长", Text("Information_Group/Label_NickName"));
+			Assert.Equal("呢称:新昵称很长很长", Game.Text("Information_Group/Label_NickName"));
 			g.Do("click Bt_InfoBack");
-			Assert.Equal("新昵称很长很长", Text("Room_Group/Label_NickName"));
+			Assert.Equal("新昵称很长很长", Game.Text("Room_Group/Label_NickName"));
 		}
 	}
 
@@ -384,11 +379,11 @@ public class NetworkTests
 		using (Game g = InRoom())
 		{
 			g.Do("click Bt_Round5000", "click Logo1", "click Bt_BuyMotos", "click Bt_ToStore", "click Bt_DJ1", "click Bt_BuyProp", "key Escape", "click Bt_Info");
-			Assert.Equal("ID:" + Me.VirtualUserID, Text("Label_ID"));
-			Assert.Equal("昵称:" + Me.UserNickName, Text("Information_Group/Label_NickName"));
-			Assert.Equal("金币:100", Text("Information_Group/Label_Coins"));
-			Assert.Equal("积分:1500", Text("Information_Group/Label_Points"));
-			Assert.Equal(new[] { "5", "0", "0", "0" }, new[] { 1, 2, 3, 4 }.Select(i => Text("Label_Prop" + i)));
+			Assert.Equal("ID:" + Me.VirtualUserID, Game.Text("Label_ID"));
+			Assert.Equal("昵称:" + Me.UserNickName, Game.Text("Information_Group/Label_NickName"));
+			Assert.Equal("金币:100", Game.Text("Information_Group/Label_Coins"));
+			Assert.Equal("积分:1500", Game.Text("Information_Group/Label_Points"));
+			Assert.Equal(new[] { "5", "0", "0", "0" }, new[] { 1, 2, 3, 4 }.Select(i => Game.Text("Label_Prop" + i)));
 			Assert.Equal(new[] { false, true, true, true }, new[] { 11, 12, 13, 14 }.Select(i => Game.Get<UISprite>("Lock" + i).enabled));
 		}
 	}
@@ -438,7 +433,7 @@ public class NetworkTests
 			g.Do("wait 4");
 			Assert.Equal(70, Me.UserCoins);
 			Assert.All(Enumerable.Range(0, 10), i => Assert.Equal("UI_CJ_0", Game.Get<UISprite>("Item" + i + "/Card").spriteName));
-			Assert.Equal("每次抽奖将消耗10金币", Text("Label_GotPropTips"));
+			Assert.Equal("每次抽奖将消耗10金币", Game.Text("Label_GotPropTips"));
 
 			g.Do("key Escape", "click Bt_Shop", "click Bt_DH50", "click Bt_DuiHuan", "click Bt_DH10", "click Bt_DuiHuan");
 			g.Do("click Bt_DH1", "click Bt_DuiHuan", "key Escape", "click Bt_MysteryBox");
@@ -493,24 +488,24 @@ public class NetworkTests
 			SpendAllCoins(g);
 			g.Do("click Bt_Leaderboard", "click Tab_Points");
 			string nick = Me.UserNickName;
-			Assert.Equal(nick, Text("Champ_Group/Row5/NickName"));
-			Assert.Equal(string.Empty, Text("Champ_Group/Row5/Pos"));
+			Assert.Equal(nick, Game.Text("Champ_Group/Row5/NickName"));
+			Assert.Equal(string.Empty, Game.Text("Champ_Group/Row5/Pos"));
 
 			// 110000 points list the player among the real players, in red.
 			g.Do("click Bt_NextPage");
-			int row = Enumerable.Range(0, 5).Single(i => Text("Champ_Group/Row" + i + "/NickName") == nick);
+			int row = Enumerable.Range(0, 5).Single(i => Game.Text("Champ_Group/Row" + i + "/NickName") == nick);
 			Assert.All(Enumerable.Range(0, 5), i => Assert.Equal(i == row ? Color.red : Color.white, Game.Get<UILabel>("Champ_Group/Row" + i + "/NickName").color));
-			Assert.Equal(string.Empty, Text("Champ_Group/Row5/NickName"));
+			Assert.Equal(string.Empty, Game.Text("Champ_Group/Row5/NickName"));
 
 			// Back on the first page, the last line gives that place.
 			g.Do("click Bt_PrePage");
-			Assert.Equal((row + 6).ToString(), Text("Champ_Group/Row5/Pos"));
+			Assert.Equal((row + 6).ToString(), Game.Text("Champ_Group/Row5/Pos"));
 
 			// No time yet: straight from the player's row, the fastest-time tab gives no place.
 			g.Do("click Bt_NextPage", "click Tab_Speed");
-			Assert.Equal(nick, Text("Champ_Group/Row5/NickName"));
-			Assert.Equal(string.Empty, Text("Champ_Group/Row5/Pos"));
-			Assert.Equal("00:00:00", Text("Champ_Group/Row5/Mark"));
+			Assert.Equal(nick, Game.Text("Champ_Group/Row5/NickName"));
+			Assert.Equal(string.Empty, Game.Text("Champ_Group/Row5/Pos"));
+			Assert.Equal("00:00:00", Game.Text("Champ_Group/Row5/Mark"));
 		}
 	}
 

@@ -7,14 +7,6 @@ using Xunit;
 
 public class RaceTests
 {
-	sealed class Paying : IMmBilling
-	{
-		public bool Pay(string paycode)
-		{
-			return true;
-		}
-	}
-
 	static MotoGameManager Manager
 	{
 		get { return MotoGameManager.Instance; }
@@ -23,11 +15,6 @@ public class RaceTests
 	static BikeController Bike
 	{
 		get { return Game.Get<BikeController>("PlayerCar"); }
-	}
-
-	static string Text(string name)
-	{
-		return Game.Get<UILabel>(name).text;
 	}
 
 	static bool Result()
@@ -42,7 +29,7 @@ public class RaceTests
 		string said = game.Do("click Bt_Single", "click Bt_FirstChargeClose");
 		if (map > 0)
 		{
-			AndroidJavaObject.Billing = new Paying();
+			AndroidJavaObject.Billing = new Game.Paying();
 			game.Do("click Bt_NextMap", "click Bt_BuyRoads", "answer 确定开启");
 			for (int i = 0; i < map; i++)
 			{
@@ -74,19 +61,9 @@ public class RaceTests
 	// The leg of the road nearest to a point.
 	static Vector3 Road(Vector3 at)
 	{
-		Vector3[] w = Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
-		Vector3 p = new Vector3(at.x, 0f, at.z), leg = Vector3.zero;
-		float best = float.MaxValue;
-		for (int i = 0; i < w.Length; i++)
-		{
-			Vector3 d = w[(i + 1) % w.Length] - w[i];
-			float s = Mathf.Clamp(Vector3.Dot(p - w[i], d.normalized), 0f, d.magnitude);
-			if ((w[i] + d.normalized * s - p).magnitude < best)
-			{
-				best = (w[i] + d.normalized * s - p).magnitude;
-				leg = d;
-			}
-		}
+		float offset, lap;
+		Vector3 leg;
+		Nearest(at, out offset, out lap, out leg);
 		return leg;
 	}
 
@@ -113,22 +90,31 @@ public class RaceTests
 	static float Along(Vector3 at, out float lap)
 	{
 		float offset;
-		return Nearest(at, out offset, out lap);
+		Vector3 leg;
+		return Nearest(at, out offset, out lap, out leg);
 	}
 
 	static float Offset(Vector3 at)
 	{
 		float offset, lap;
-		Nearest(at, out offset, out lap);
+		Vector3 leg;
+		Nearest(at, out offset, out lap, out leg);
 		return offset;
 	}
 
-	static float Nearest(Vector3 at, out float offset, out float lap)
+	// The road's waypoints on the ground.
+	static Vector3[] Ways()
 	{
-		Vector3[] w = Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
+		return Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
+	}
+
+	static float Nearest(Vector3 at, out float offset, out float lap, out Vector3 leg)
+	{
+		Vector3[] w = Ways();
 		Vector3 p = new Vector3(at.x, 0f, at.z);
 		float best = float.MaxValue, along = 0f;
 		offset = lap = 0f;
+		leg = Vector3.zero;
 		for (int i = 0; i < w.Length; i++)
 		{
 			Vector3 d = w[(i + 1) % w.Length] - w[i];
@@ -138,6 +124,7 @@ public class RaceTests
 				best = (w[i] + d.normalized * s - p).magnitude;
 				offset = Vector3.Cross(d.normalized, p - w[i]).y;
 				along = lap + s;
+				leg = d;
 			}
 			lap += d.magnitude;
 		}
@@ -146,7 +133,7 @@ public class RaceTests
 
 	static float Steer(float lane)
 	{
-		Vector3[] w = Manager.RoadManager.WayPoints.Select(t => new Vector3(t.position.x, 0f, t.position.z)).ToArray();
+		Vector3[] w = Ways();
 		float lap, ahead = Along(Bike.transform.position, out lap) + 25f;
 		int i = 0;
 		for (; ahead > (w[(i + 1) % w.Length] - w[i]).magnitude; i = (i + 1) % w.Length)
@@ -178,10 +165,10 @@ public class RaceTests
 			Assert.True(Manager.IsGameStarted);
 
 			said = Drive(game, () => Bike.UserData.Circle == 1);
-			Assert.Equal("圈数:2/2", Text("Label_CirecleNum"));
-			Assert.StartsWith("名次:", Text("Label_RandIndex"));
-			Assert.NotEqual("00:00:00", Text("Label_UseTime"));
-			Assert.True(int.Parse(Text("Label_Speed")) > 0);
+			Assert.Equal("圈数:2/2", Game.Text("Label_CirecleNum"));
+			Assert.StartsWith("名次:", Game.Text("Label_RandIndex"));
+			Assert.NotEqual("00:00:00", Game.Text("Label_UseTime"));
+			Assert.True(int.Parse(Game.Text("Label_Speed")) > 0);
 			said = game.Do("show");
 			Assert.Contains("Playing_Group/LastTimeTishi text=\"最后一圈\"", said);
 			Assert.Contains("[audio] LastLab", game.Output);
@@ -191,11 +178,11 @@ public class RaceTests
 			Assert.InRange(rank, 1, 3);
 			int points = new[] { 300, 200, 100 }[rank - 1];
 			Assert.Equal(new[] { 1f, 0.666f, 0.333f }[rank - 1], Game.Get<UISlider>("GameResult_Single/Star").sliderValue);
-			Assert.Equal(points.ToString(), Text("Label_TrainMark"));
+			Assert.Equal(points.ToString(), Game.Text("Label_TrainMark"));
 			Assert.Equal(5000 + points, Manager.GetPlayerMark());
-			Assert.Equal((1000000 / (int)Bike.UserData.UseTime).ToString(), Text("Label_CurrentMark"));
+			Assert.Equal((1000000 / (int)Bike.UserData.UseTime).ToString(), Game.Text("Label_CurrentMark"));
 			int seconds = Mathf.CeilToInt(Bike.UserData.UseTime);
-			Assert.Equal((seconds / 60).ToString("00") + ":" + (seconds % 60).ToString("00"), Text("Label_UsedTime"));
+			Assert.Equal((seconds / 60).ToString("00") + ":" + (seconds % 60).ToString("00"), Game.Text("Label_UsedTime"));
 		}
 	}
 
@@ -212,7 +199,7 @@ public class RaceTests
 			Assert.InRange(Bike.UserData.TotalDistance, 800f, 830f);
 			Assert.Equal(0, Bike.UserData.Circle);
 			Assert.Equal("UI_JS_Win", Game.Get<UISprite>("Sprite_GotMark").spriteName);
-			Assert.Equal("350", Text("Label_TrainMark"));
+			Assert.Equal("350", Game.Text("Label_TrainMark"));
 			Assert.Equal(5350, Manager.GetPlayerMark());
 
 			// Again, brushing the right-hand wall off the start: the distance is driven, the reward lost.
@@ -220,7 +207,7 @@ public class RaceTests
 			Assert.Contains("[vibrate]", Drive(game, Result));
 			Assert.True(Bike.UserData.TotalDistance >= 800f);
 			Assert.Equal("UI_JS_Lose", Game.Get<UISprite>("Sprite_GotMark").spriteName);
-			Assert.Equal("0", Text("Label_TrainMark"));
+			Assert.Equal("0", Game.Text("Label_TrainMark"));
 			Assert.Equal(5350, Manager.GetPlayerMark());
 		}
 	}
@@ -239,7 +226,7 @@ public class RaceTests
 			Assert.InRange(Bike.UserData.TotalDistance - other.TotalDistance, 100f, 110f);
 			Assert.InRange(Bike.UserData.Circle, 0, 1);
 			Assert.Equal("UI_JS_Win", Game.Get<UISprite>("Sprite_GotMark").spriteName);
-			Assert.Equal("400", Text("Label_TrainMark"));
+			Assert.Equal("400", Game.Text("Label_TrainMark"));
 			Assert.Equal(5400, Manager.GetPlayerMark());
 
 			// Again without steering: the bike scrapes along the walls and its two laps end behind.
@@ -340,12 +327,12 @@ public class RaceTests
 			// None owned: the buy box, five at a time, the race paused; bought with honour points.
 			game.Do("click Bt_DJ2");
 			Assert.True(Manager.IsGamePause);
-			Assert.Equal("烈火飞弹", Text("Label_PropName"));
-			Assert.Equal("1500积分", Text("Label_PropPrice"));
+			Assert.Equal("烈火飞弹", Game.Text("Label_PropName"));
+			Assert.Equal("1500积分", Game.Text("Label_PropPrice"));
 			game.Do("click Bt_Buy");
 			Assert.Null(GameObject.Find("StoreBox"));
 			Assert.False(Manager.IsGamePause);
-			Assert.Equal("5", Text("Label_DJCount2"));
+			Assert.Equal("5", Game.Text("Label_DJCount2"));
 			game.Do("click Bt_DJ3", "click Bt_Buy", "click Bt_DJ4", "click Bt_Buy");
 			Assert.Equal(5000 - 1500 - 1000 - 1000, Manager.GetPlayerMark());
 
@@ -395,11 +382,11 @@ public class RaceTests
 			game.Do("wait 4", "click Bt_DJ2");
 			// Held, the add button counts on past what 5000 honour points pay for.
 			game.Do("press Bt_Add", "wait 2.5", "release Bt_Add");
-			int count = int.Parse(Text("Label_PropCount"));
+			int count = int.Parse(Game.Text("Label_PropCount"));
 			Assert.True(count * 300 > 5000);
-			Assert.Equal(count * 300 + "积分", Text("Label_PropPrice"));
+			Assert.Equal(count * 300 + "积分", Game.Text("Label_PropPrice"));
 			game.Do("press Bt_Minus", "release Bt_Minus");
-			Assert.Equal((count - 1).ToString(), Text("Label_PropCount"));
+			Assert.Equal((count - 1).ToString(), Game.Text("Label_PropCount"));
 
 			string said = game.Do("click Bt_Buy");
 			Assert.Contains("[dialog] 荣誉分不足？ | 抱歉，您目前的荣誉分不足，此道具需要" + (count - 1) * 300 + "荣誉分", said);
@@ -426,13 +413,13 @@ public class RaceTests
 			string said = game.Do("key Escape");
 			Assert.Contains("[dialog] 退出比赛？ | 游戏暂停中，是否退出比赛？ | 确定退出 / 继续比赛", said);
 			Vector3 at = Bike.transform.position;
-			string time = Text("Label_UseTime");
+			string time = Game.Text("Label_UseTime");
 			game.Do("wait 1");
 			Assert.Equal(at, Bike.transform.position);
-			Assert.Equal(time, Text("Label_UseTime"));
+			Assert.Equal(time, Game.Text("Label_UseTime"));
 			game.Do("answer 继续比赛", "wait 0.5");
 			Assert.NotEqual(at, Bike.transform.position);
-			Assert.NotEqual(time, Text("Label_UseTime"));
+			Assert.NotEqual(time, Game.Text("Label_UseTime"));
 
 			// The sound button silences the race, and brings it back.
 			game.Do("click Bt_Sound");

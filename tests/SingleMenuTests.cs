@@ -4,15 +4,6 @@ using Xunit;
 
 public class SingleMenuTests
 {
-	// A billing that pays, for the paid paths.
-	sealed class Paying : IMmBilling
-	{
-		public bool Pay(string paycode)
-		{
-			return true;
-		}
-	}
-
 	// The numbers of the five map cards, the selected one (its picture enlarged) marked with '*'.
 	static string Cards()
 	{
@@ -23,11 +14,6 @@ public class SingleMenuTests
 			s += (selected ? " *" : " ") + Game.Get<UILabel>("Card" + j + "/Label_Map").text.Split('.')[0];
 		}
 		return s.Trim();
-	}
-
-	static string Text(string name)
-	{
-		return Game.Get<UILabel>(name).text;
 	}
 
 	// Lets the race run until its result screen shows; left alone, the rider finishes last.
@@ -60,10 +46,10 @@ public class SingleMenuTests
 			game.Do("click Bt_FirstChargeClose", "click Card4/Sprite (UI_Map_Box)");
 			Assert.Null(GameObject.Find("FirstCharge"));
 			Assert.Equal("3 4 *5 6 7", Cards());
-			Assert.Equal("110", Text("Label_Gold"));
-			Assert.Equal("130", Text("Label_Silver"));
-			Assert.Equal("150", Text("Label_Copper"));
-			Assert.Equal("行驶850米，全程不碰撞护栏即可过关", Text("Label_Mission"));
+			Assert.Equal("110", Game.Text("Label_Gold"));
+			Assert.Equal("130", Game.Text("Label_Silver"));
+			Assert.Equal("150", Game.Text("Label_Copper"));
+			Assert.Equal("行驶850米，全程不碰撞护栏即可过关", Game.Text("Label_Mission"));
 
 			game.Do("click Bt_NextMap", "click Bt_PreMap");
 			Assert.Equal("3 4 *5 6 7", Cards());
@@ -78,19 +64,19 @@ public class SingleMenuTests
 		using (Game game = new Game())
 		{
 			game.Do("click Bt_Single", "click Bt_FirstChargeClose", "click Bt_Start");
-			Assert.Equal("疾风GT-125", Text("Label_MotoName"));
+			Assert.Equal("疾风GT-125", Game.Text("Label_MotoName"));
 			Assert.Equal("UI_Moto_Logo_01", Game.Get<UISprite>("Logo_Moto0").spriteName);
 			Assert.NotNull(GameObject.Find("ChangeCar_Single_Group/Bt_Start"));
 
 			// A swipe to the left slides to the next moto, locked and for sale.
 			game.Do("drag 400 200 100 200", "wait 1");
 			Assert.Equal(-800f, GameObject.Find("MotoList").transform.localPosition.x, 1);
-			Assert.Equal("幽魂DX-450", Text("Label_MotoName"));
-			Assert.Equal("7.5 秒", Text("Label_Acceleration"));
-			Assert.Equal("140 km", Text("Label_MaxSpeed"));
-			Assert.Equal("28", Text("Label_Manipulation"));
+			Assert.Equal("幽魂DX-450", Game.Text("Label_MotoName"));
+			Assert.Equal("7.5 秒", Game.Text("Label_Acceleration"));
+			Assert.Equal("140 km", Game.Text("Label_MaxSpeed"));
+			Assert.Equal("28", Game.Text("Label_Manipulation"));
 			Assert.Equal(0.8f, Game.Get<UISlider>("Slider_Manipulation").sliderValue, 3);
-			Assert.Equal("3000荣誉分", Text("Label_TrainingMark"));
+			Assert.Equal("3000荣誉分", Game.Text("Label_TrainingMark"));
 			Assert.Equal("UI_Moto_Logo_00", Game.Get<UISprite>("Logo_Moto0").spriteName);
 			Assert.Equal("UI_Moto_Logo_11", Game.Get<UISprite>("Logo_Moto1").spriteName);
 			Assert.NotNull(GameObject.Find("MotoLock"));
@@ -98,16 +84,16 @@ public class SingleMenuTests
 
 			// 5000 honour points buy it.
 			game.Do("click Bt_BuyMotos");
-			Assert.Equal("2000", Text("ChangeCar_Single_Group/Label_PlayerMark"));
-			Assert.Equal("", Text("Label_TrainingMark"));
+			Assert.Equal("2000", Game.Text("ChangeCar_Single_Group/Label_PlayerMark"));
+			Assert.Equal("", Game.Text("Label_TrainingMark"));
 			Assert.Null(GameObject.Find("Bt_BuyMotos"));
 
 			// A logo picks a moto; a swipe to the right goes back one.
 			game.Do("click Logo_Moto4", "wait 1");
-			Assert.Equal("暗影S-1000", Text("Label_MotoName"));
+			Assert.Equal("暗影S-1000", Game.Text("Label_MotoName"));
 			Assert.Equal(-3200f, GameObject.Find("MotoList").transform.localPosition.x, 1);
 			game.Do("drag 100 200 400 200", "wait 1");
-			Assert.Equal("雷霆ZX-800", Text("Label_MotoName"));
+			Assert.Equal("雷霆ZX-800", Game.Text("Label_MotoName"));
 
 			// Start races the owned moto picked last.
 			game.Do("click Logo_Moto1", "click Bt_Start");
@@ -125,10 +111,10 @@ public class SingleMenuTests
 			// Last of seven: the lose mark, no stars, no honour points.
 			Assert.Equal("UI_JS_Lose", Game.Get<UISprite>("Sprite_GotMark").spriteName);
 			Assert.Equal(0f, Game.Get<UISlider>("GameResult_Single/Star").sliderValue);
-			Assert.Equal("0", Text("Label_TrainMark"));
-			Assert.Equal("0", Text("Label_CurrentMark"));
+			Assert.Equal("0", Game.Text("Label_TrainMark"));
+			Assert.Equal("0", Game.Text("Label_CurrentMark"));
 			Assert.Equal(5000, MotoGameManager.Instance.GetPlayerMark());
-			string time = Text("Label_UsedTime");
+			string time = Game.Text("Label_UsedTime");
 			Assert.Matches("^00:[0-5][0-9]$", time);
 
 			// Next level with road 3 locked offers the roads instead.
@@ -138,7 +124,7 @@ public class SingleMenuTests
 
 			// Back at the maps, the time is the map's best.
 			game.Do("click Bt_BackMap");
-			Assert.Equal("最好成绩:" + time, Text("Label_Best"));
+			Assert.Equal("最好成绩:" + time, Game.Text("Label_Best"));
 		}
 	}
 
@@ -160,7 +146,7 @@ public class SingleMenuTests
 			Assert.Equal("11 12 13 *14 15", Cards());
 			game.Do("click Bt_NextMap", "click Bt_NextMap");
 			Assert.Equal("11 12 13 14 *15", Cards());
-			Assert.Equal("领先对手200米即可过关", Text("Label_Mission"));
+			Assert.Equal("领先对手200米即可过关", Game.Text("Label_Mission"));
 			game.Do("click Card1/Sprite (UI_Map_Box)");
 			Assert.Equal("10 11 *12 13 14", Cards());
 			game.Do("click Bt_PreMap");
@@ -184,7 +170,7 @@ public class SingleMenuTests
 			Assert.NotNull(GameObject.Find("Card1/Sprite (UI_Lock_Ico)"));
 			Assert.False(MotoGameManager.Instance.GetRoadIfEnable(1));
 
-			AndroidJavaObject.Billing = new Paying();
+			AndroidJavaObject.Billing = new Game.Paying();
 			said = game.Do("click Bt_BuyRoads", "answer 确定开启");
 			Assert.Contains("[tips] 恭喜您，所有地图已成功购买！", said);
 			for (int i = 0; i < 15; i++)
@@ -211,13 +197,13 @@ public class SingleMenuTests
 			said = game.Do("answer 购买荣誉分");
 			Assert.Contains("[pay] ", said);
 			Assert.NotNull(GameObject.Find("Bt_BuyMotos"));
-			Assert.Equal("5000", Text("ChangeCar_Single_Group/Label_PlayerMark"));
+			Assert.Equal("5000", Game.Text("ChangeCar_Single_Group/Label_PlayerMark"));
 			Assert.DoesNotContain("[pay]", game.Do("click Bt_BuyMotos", "answer 继续游戏"));
 
 			// 5000 short: 20 coins bring 20000 points, and the moto is bought with them.
-			AndroidJavaObject.Billing = new Paying();
+			AndroidJavaObject.Billing = new Game.Paying();
 			game.Do("click Bt_BuyMotos", "answer 购买荣誉分");
-			Assert.Equal("15000", Text("ChangeCar_Single_Group/Label_PlayerMark"));
+			Assert.Equal("15000", Game.Text("ChangeCar_Single_Group/Label_PlayerMark"));
 			Assert.True(MotoGameManager.Instance.GetIfMotoBaught(3));
 			Assert.NotNull(GameObject.Find("ChangeCar_Single_Group/Bt_Start"));
 		}
@@ -238,7 +224,7 @@ public class SingleMenuTests
 
 			string said = game.Do("click Bt_MotoSelect");
 			Assert.Contains("[dialog] 试驾 | 恭喜您获取试驾<<幽魂DX-450>>的机会", said);
-			Assert.Equal("幽魂DX-450", Text("Label_MotoName"));
+			Assert.Equal("幽魂DX-450", Game.Text("Label_MotoName"));
 			Assert.NotNull(GameObject.Find("ChangeCar_Single_Group/Bt_Start"));
 			// Declined, Start races the owned moto; three more losses offer the trial again.
 			game.Do("answer 下次吧", "click Bt_Start");
@@ -269,10 +255,10 @@ public class SingleMenuTests
 	{
 		using (Game game = new Game())
 		{
-			AndroidJavaObject.Billing = new Paying();
+			AndroidJavaObject.Billing = new Game.Paying();
 			game.Do("click Bt_Single", "click Bt_FirstChargeBuy");
 			Assert.Null(GameObject.Find("FirstCharge"));
-			Assert.Equal("6000", Text("Map_Group/Label_PlayerMark"));
+			Assert.Equal("6000", Game.Text("Map_Group/Label_PlayerMark"));
 			for (int i = 0; i < 4; i++)
 			{
 				Assert.Equal(3, MotoGameManager.Instance.GetPropNum(i));
