@@ -149,13 +149,13 @@ public class AIController : BikeBase
 					}
 
 
-					// Step values 3 and 4 select m_SpeedSteps[2] and [3]; every other value uses
-					// [0].
-					if( CurrentStep == 3 )
+					// The stage floors m_Steps[2] and [3] select m_SpeedSteps[2] and [3]; every other
+					// floor uses [0].
+					if( CurrentStep == m_Steps[2] )
 					{
 						CurrentSpeedStep = m_SpeedSteps[2];
 					}
-					else if( CurrentStep == 4 )
+					else if( CurrentStep == m_Steps[3] )
 					{
 						CurrentSpeedStep = m_SpeedSteps[3];
 					}

@@ -451,11 +451,11 @@ public class BikeController : BikeBase
                         }
                     }
 
-                    if (CurrentStep == 3)
+                    if (CurrentStep == m_Steps[2])
                     {
                         CurrentSpeedStep = m_SpeedSteps[2];
                     }
-                    else if (CurrentStep == 4)
+                    else if (CurrentStep == m_Steps[3])
                     {
                         CurrentSpeedStep = m_SpeedSteps[3];
                     }

@@ -152,7 +152,7 @@ public class Champ : MonoBehaviour
 										RankLeft.Add (RankList [i]);
 								}
 								if (count > 5) {
-										toCount = count;
+										toCount = Mathf.Min (count, 10);
 								} else {
 										toCount = 0;
 								}
@@ -179,6 +179,7 @@ public class Champ : MonoBehaviour
 				yield return result;
 				if (result.error != null) {
 						Debug.Log (result.error);
+						mPlayerRankInfo = null;
 				} else {
 						Debug.Log ("result:" + result.text);
 						mPlayerRankInfo = new RankInfo ();
@@ -206,15 +207,17 @@ public class Champ : MonoBehaviour
 		{
 				int count = info.Count;
 				bool _InRank = false;
+				// Without the player's own rank (its request failed) no line is the player's.
+				string playerName = mPlayerRankInfo == null ? string.Empty : mPlayerRankInfo.UserName;
 				for (int i = 0; i<count; i++) {
 						if (!_InRank && mPlayerPos == 0) {
-								_InRank = mPlayerRankInfo.UserName.Equals (info [i].UserName);
+								_InRank = playerName.Equals (info [i].UserName);
 								if (_InRank) {
 										mPlayerPos = i + 1 + (left ? 0 : 5);
 								}
 						}
-						Debug.Log ("mPlayerRankInfo.UserID:" + mPlayerRankInfo.UserName + "||+info[i].UserID:" + info [i].UserName);
-						Color mColor = mPlayerRankInfo.UserName.Equals (info [i].UserName) ? Color.red : Color.white;
+						Debug.Log ("mPlayerRankInfo.UserID:" + playerName + "||+info[i].UserID:" + info [i].UserName);
+						Color mColor = playerName.Equals (info [i].UserName) ? Color.red : Color.white;
 						PlayerPos [i].color = mColor;
 						PlayerNickName [i].color = mColor;
 						PlayerMark [i].color = mColor;
@@ -222,7 +225,7 @@ public class Champ : MonoBehaviour
 						PlayerNickName [i].text = info [i].UserNickName;
 						PlayerMark [i].text = GetPlayerMarkString (mRankType, info [i].UserMark);
 				}
-				if (!_InRank) {
+				if (!_InRank && mPlayerRankInfo != null) {
 						PlayerPos [5].text = (mPlayerPos == 0) ? string.Empty : mPlayerPos.ToString ();
 						PlayerNickName [5].text = mPlayerRankInfo.UserNickName;
 						PlayerMark [5].text = GetPlayerMarkString (mRankType, mPlayerRankInfo.UserMark);

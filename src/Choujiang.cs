@@ -53,6 +53,8 @@ public class Choujiang : MonoBehaviour
 						yield return result;
 						if (result.error != null) {
 								Debug.Log (result.error);
+								mChouJiangCount--;
+								MotoGameManager.Instance.mMotoJavaManager.ShowTips ("网络连接失败，请稍后再试！");
 						} else {
 								Debug.Log ("result:" + result.text);
 								mIsFinished = true;

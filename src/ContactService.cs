@@ -12,7 +12,7 @@ public class ContactService : MonoBehaviour
 		{
 				AcountLabel.text = "手机|账号:" + MotoGameManager.Instance.NetPlayerInfo.UserName;
 				System.DateTime now = System.DateTime.Now;
-				string today = string.Empty + now.Year + now.Month + now.Day;
+				string today = now.ToString ("yyyyMMdd");
 				Debug.Log (today);
 				string sendMessageDay = string.Empty;
 				if (PlayerPrefs.HasKey (SendMessageKey)) {
@@ -44,7 +44,7 @@ public class ContactService : MonoBehaviour
 								Debug.Log ("result:" + result.text);
 								if (result.text.Equals ("success")) {
 										System.DateTime dt = System.DateTime.Now;
-										string time = string.Empty + dt.Year + dt.Month + dt.Day;
+										string time = dt.ToString ("yyyyMMdd");
 										PlayerPrefsX.SetStringArray (SendMessageKey, new string[] {
 				time
 						});

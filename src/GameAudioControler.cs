@@ -30,7 +30,7 @@ public class GameAudioControler : MonoBehaviour
 				if (!MotoSetting.GetIfBgmOn ()) {
 						return;
 				}
-				if (play || !IsAllSoundsOn) {
+				if (play) {
 						BackGroundSource.clip = Resources.Load ("Audios/bgmusic" + Random.Range (0, 3)) as AudioClip;
 						BackGroundSource.Play ();
 						Resources.UnloadUnusedAssets ();

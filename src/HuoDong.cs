@@ -27,7 +27,7 @@ public class HuoDong : MonoBehaviour {
     /// <summary>
     /// item innstance object list;
     /// </summary>
-    private List<GameObject> mItemList;
+    private List<GameObject> mItemList = new List<GameObject>();
 
     void Awake()
     {

@@ -209,8 +209,9 @@ public class MainMenu : CommonManager
                 case "0":
                     CommonManager.loginSuccess = true;
                     CommonManager.SaveStringPlayerPrefs(key_username, Input_LoginName.text.Trim());
-                    CommonManager.SaveStringPlayerPrefs(key_pass, Input_Pass.text);
-                    SaveAccount(Input_LoginName.text.Trim(), Input_Pass.text);
+                    string savedPass = Box_RememberPass.isChecked ? Input_Pass.text : string.Empty;
+                    CommonManager.SaveStringPlayerPrefs(key_pass, savedPass);
+                    SaveAccount(Input_LoginName.text.Trim(), savedPass);
                     Debug.Log("登录成功！！！");
 
 

@@ -14,6 +14,7 @@ public class MobileMmPayManager :  MonoBehaviour {
  
     void Awake()
     {
+        mMobileMmPayManager = this;
         DontDestroyOnLoad(gameObject);
     }
 

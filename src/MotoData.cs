@@ -238,7 +238,7 @@ public class NetPlayerRankInfo : IComparable<NetPlayerRankInfo>
                 return -1;
             }
             else
-                return 1;
+                return TotalDistance < other.TotalDistance ? 1 : 0;
         }
         else
         {

@@ -259,7 +259,7 @@ public class MotoGameManager : MonoBehaviour {
 				physicalEnemy.transform.position=new Vector3(672.7f-10*(index-1) ,23f,306.8f+(index-1)*3);
 			}else if (num==4){
 				physicalEnemy.transform.eulerAngles=new Vector3(0,-74,0);
-				physicalEnemy.transform.position=new Vector3(672.7f-10*(index-1) ,23f,306.8f-(index-1)*3);
+				physicalEnemy.transform.position=new Vector3(672.7f-10*(index-1) ,23f,306.8f+(index-1)*3);
 			}
 
 			physicalAIControl.UserData.UserID=index;
@@ -800,6 +800,12 @@ public class MotoGameManager : MonoBehaviour {
 		}else{
 			Debug.Log(www.text);
 			PropPrices = GetPropsConfig(www.text);
+		}
+		// The game can't run without these lists: after a failed download they are fetched again.
+		if (MotosConfig_Single==null || MotosConfig_Net==null || PropPrices==null){
+			yield return new WaitForSeconds(3);
+			yield return StartCoroutine(IELoadConfigs());
+			yield break;
 		}
 		RoomUIManager.Instance.ShowLoading(false,String.Empty);
 

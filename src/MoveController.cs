@@ -46,7 +46,6 @@ public class MoveController : MonoBehaviour {
 				print("printLeft");
 				_isMouseDown=false;
 			}
-			_oldPos = nowPos;
 		}
 	}
 }

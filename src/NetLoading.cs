@@ -89,6 +89,12 @@ public class NetLoading : MonoBehaviour {
 				NetUserInfo.Add(np);
 			}
 		}
+		// The race needs six robots: without them it goes back to the moto select.
+		if (NetUserInfo.Count < 6) {
+			MotoGameManager.Instance.mMotoJavaManager.ShowTips("网络连接失败，请稍后再试！");
+			MotoGameManager.Instance.GUIManager.ShowNetworkCarSelect();
+			yield break;
+		}
 		int  id=0;
 		for(int i=1;i<=60;i++) {
 			yield return new WaitForEndOfFrame();

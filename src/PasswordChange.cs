@@ -13,6 +13,11 @@ public class PasswordChange : MonoBehaviour
 
     public void ChangePassword()
     {
+        if (!NewPw.text.Equals(RePw.text))
+        {
+            MotoGameManager.Instance.mMotoJavaManager.ShowTips("两次输入的新密码不一致！");
+            return;
+        }
         WWWForm form = new WWWForm();
         form.AddField("username", MotoGameManager.Instance.NetPlayerInfo.UserName);
         form.AddField("oldpwd", OldPW.text);

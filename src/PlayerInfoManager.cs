@@ -36,6 +36,7 @@ public class PlayerInfoManager : MonoBehaviour
         if (result.error != null)
         {
             Debug.Log(result.error);
+            MotoGameManager.Instance.mMotoJavaManager.ShowTips("网络连接失败，请稍后再试！");
         }
         else
         {
@@ -68,6 +69,7 @@ public class PlayerInfoManager : MonoBehaviour
         if (result.error != null)
         {
             Debug.Log(result.error);
+            MotoGameManager.Instance.mMotoJavaManager.ShowTips("网络连接失败，请稍后再试！");
         }
         else
         {
@@ -103,6 +105,7 @@ public class PlayerInfoManager : MonoBehaviour
         if (result.error != null)
         {
             Debug.Log(result.error);
+            MotoGameManager.Instance.mMotoJavaManager.ShowTips("网络连接失败，请稍后再试！");
         }
         else
         {

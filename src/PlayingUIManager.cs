@@ -265,8 +265,9 @@ public class PlayingUIManager : MonoBehaviour
                 return item.PropID == id;
             });
 
-            if (prop != null)
+            if (prop != null && prop.PropCount > 0)
             {
+                prop.PropCount--;
                 if (id == 1)
                 {
                     OnUseSpeedPropPress();
@@ -366,11 +367,11 @@ public class PlayingUIManager : MonoBehaviour
             if (result.error != null)
             {
                 Debug.Log(result.error);
+                MotoGameManager.Instance.mMotoJavaManager.ShowTips("网络连接失败，请稍后再试！");
             }
             else
             {
                 Debug.Log("result:" + result.text);
-                MotoGameManager.Instance.mMotoJavaManager.ShowTips(result.text);
 
                 switch (result.text)
                 {

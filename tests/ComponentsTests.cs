@@ -55,9 +55,9 @@ public class ComponentsTests
 			PlayerLoop.Execute("wait 1");
 			float later = look.eulerAngles.y;
 			PlayerLoop.Execute("wait 3");
-			// Turned a little during the drag, more after it, in ever smaller steps toward
-			// speed × 1/30 s × 300 px = 70°.
-			Assert.InRange(during, 1f, 40f);
+			// Turned about half way during the drag (its finger moves 30 px a frame), more after it,
+			// in ever smaller steps toward speed × 1/30 s × 300 px = 70°.
+			Assert.InRange(during, 20f, 40f);
 			Assert.InRange(later, during + 10f, 70f);
 			Assert.True(look.eulerAngles.y > later);
 			Assert.Equal(70f, look.eulerAngles.y, 0);

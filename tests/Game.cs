@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -21,7 +25,8 @@ public sealed class Game : IDisposable
 	static readonly IMmBilling Unpaid = AndroidJavaObject.Billing;
 	readonly StringWriter output = new StringWriter();
 
-	public Game(bool keepPrefs = false)
+	// server: where the game fetches its configs from, when not the stand-in itself.
+	public Game(bool keepPrefs = false, string server = null)
 	{
 		GameServer.Server.Start(60043);
 		PlayerLoop.Reset();
@@ -44,6 +49,10 @@ public sealed class Game : IDisposable
 		PlayerLoop.Out = output;
 		GameObject manager = MainScene.Build();
 		UnityEngine.Object.DestroyImmediate(manager.GetComponent<LicenseCheck>());
+		if (server != null)
+		{
+			manager.GetComponent<MotoGameManager>().ServerURL = server;
+		}
 		PlayerLoop.Execute("wait 1");
 	}
 
@@ -83,5 +92,72 @@ public sealed class Game : IDisposable
 	{
 		PlayerLoop.Reset();
 		PlayerLoop.Out = Console.Out;
+	}
+}
+
+/// <summary>
+/// In front of the game-server stand-in: a request for an action or file named in Failing is answered
+/// 503, so the game sees an error; the others are passed on.
+/// </summary>
+public sealed class FailingServer : IDisposable
+{
+	public const string Address = "localhost:60044";
+	static readonly HttpClient Client = new HttpClient();
+	readonly HttpListener listener = new HttpListener();
+	public readonly HashSet<string> Failing;
+
+	public FailingServer(params string[] failing)
+	{
+		Failing = new HashSet<string>(failing);
+		listener.Prefixes.Add("http://" + Address + "/");
+		listener.Start();
+		new Thread(Serve) { IsBackground = true }.Start();
+	}
+
+	// Points the running game's requests here.
+	public static void Use()
+	{
+		MotoGameManager.Instance.ServerURL = Address;
+		PlayerInfoManager.Instance.ServerUrl = "http://" + Address + "/Handler.ashx?action=";
+	}
+
+	void Serve()
+	{
+		try
+		{
+			while (true)
+			{
+				HttpListenerContext context = listener.GetContext();
+				HttpListenerRequest request = context.Request;
+				if (Failing.Contains(request.QueryString["action"] ?? Path.GetFileName(request.Url.AbsolutePath)))
+				{
+					context.Response.StatusCode = 503;
+					context.Response.Close();
+					continue;
+				}
+				HttpRequestMessage passed = new HttpRequestMessage(new HttpMethod(request.HttpMethod), "http://localhost:60043" + request.Url.PathAndQuery);
+				if (request.HasEntityBody)
+				{
+					passed.Content = new StreamContent(request.InputStream);
+				}
+				using (HttpResponseMessage answer = Client.Send(passed))
+				{
+					byte[] body = answer.Content.ReadAsByteArrayAsync().Result;
+					context.Response.StatusCode = (int)answer.StatusCode;
+					context.Response.ContentLength64 = body.Length;
+					context.Response.OutputStream.Write(body, 0, body.Length);
+					context.Response.Close();
+				}
+			}
+		}
+		catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
+		{
+			// closed
+		}
+	}
+
+	public void Dispose()
+	{
+		listener.Close();
 	}
 }

@@ -84,6 +84,19 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void J1_Boot_ConfigDownloadFailed_FetchedAgainTillItLoads()
+	{
+		using (FailingServer server = new FailingServer("MotoConfig_Net.xml"))
+		using (Game g = new Game(false, FailingServer.Address))
+		{
+			Assert.Null(Manager.MotosConfig_Net);
+			server.Failing.Clear();
+			g.Do("wait 4");
+			Assert.NotEmpty(Manager.MotosConfig_Net);
+		}
+	}
+
+	[Fact]
 	public void J2_Licence_RefusalQuitsTheGame()
 	{
 		try
@@ -149,6 +162,9 @@ public class MainMenuTests
 		{
 			g.Do("click Bt_Net", "click Box_RememberPass", "click Box_AutoLogin",
 				"type Input_LoginName " + a[0], "type Input_Pass " + a[1], "click Bt_Login");
+			// Not remembered, the password is kept nowhere here.
+			Assert.Equal("", PlayerPrefs.GetString("key_pass"));
+			Assert.Equal(a[0] + "|", PlayerPrefsX.GetStringArray(SavedAccounts)[0]);
 		}
 		using (Game g = new Game(true))
 		{

@@ -145,6 +145,39 @@ public class NetworkTests
 	}
 
 	[Fact]
+	public void NetLoading_NoRobots_TipAndBackToMotoSelect()
+	{
+		using (Game g = InRoom())
+		using (new FailingServer("getrobots"))
+		{
+			FailingServer.Use();
+			Assert.Contains("[tips] 网络连接失败，请稍后再试！", g.Do("click Bt_Round2000", "click Bt_Start"));
+			Assert.True(Shown("ChangeCar_Net_Group"));
+			Assert.False(Shown("Playing_Group"));
+		}
+	}
+
+	[Fact]
+	public void PropBar_EachOwnedPropUsedOnceWhileTheServerHasNotTakenIt()
+	{
+		using (Game g = InRoom())
+		{
+			g.Do("click Bt_Shop", "click Bt_DJ1", "click Bt_BuyProp", "key Escape", "click Bt_Round2000", "click Bt_Start", "wait 4");
+			using (new FailingServer("useprop"))
+			{
+				FailingServer.Use();
+				string said = "";
+				for (int i = 0; i < 6; i++)
+				{
+					said += g.Do("click Bt_DJ1");
+				}
+				Assert.Equal(5, Regex.Matches(said, @"\[audio\] SpeedUp").Count);
+				Assert.True(Shown("StoreBox"));
+			}
+		}
+	}
+
+	[Fact]
 	public void J20_NetResult_RanksSevenByTimeScoresTopThreeAndPostsGameLog()
 	{
 		using (Game g = InRoom())
@@ -458,13 +491,18 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void Password_WrongOld_ServerMessageAndWindowStays()
+	public void Password_WrongOldOrUnlikeConfirmation_MessageAndWindowStays()
 	{
 		using (Game g = InRoom())
 		{
 			string pass = Me.UserPassWord;
 			g.Do("click Bt_System", "click Bt_ToChangePW", "type Input_OldPW x" + pass, "type Input_NewPW new1", "type Input_RePW new1");
 			Assert.Contains("[tips] 原密码不正确！", g.Do("click Bt_SavePW"));
+			Assert.True(Shown("ChangPassWord_Group"));
+			Assert.Equal(pass, Me.UserPassWord);
+
+			g.Do("type Input_OldPW " + pass, "type Input_RePW new2");
+			Assert.Contains("[tips] 两次输入的新密码不一致！", g.Do("click Bt_SavePW"));
 			Assert.True(Shown("ChangPassWord_Group"));
 			Assert.Equal(pass, Me.UserPassWord);
 		}
@@ -481,7 +519,7 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void Leaderboard_OwnEntry_RedInTheListItsPlaceOnTheLastLineAndNoneOnAnotherTab()
+	public void Leaderboard_OwnEntry_RedInTheListItsPlaceOnTheLastLine_NoneOnAnotherTabOrUnfetched()
 	{
 		using (Game g = InRoom())
 		{
@@ -506,6 +544,15 @@ public class NetworkTests
 			Assert.Equal(nick, Game.Text("Champ_Group/Row5/NickName"));
 			Assert.Equal(string.Empty, Game.Text("Champ_Group/Row5/Pos"));
 			Assert.Equal("00:00:00", Game.Text("Champ_Group/Row5/Mark"));
+
+			// The player's own rank not fetched: the list without a line of the player's.
+			using (new FailingServer("getmyrank"))
+			{
+				FailingServer.Use();
+				g.Do("key Escape", "click Bt_Leaderboard");
+				Assert.Equal("风驰电掣", Game.Text("Champ_Group/Row0/NickName"));
+				Assert.Equal(string.Empty, Game.Text("Champ_Group/Row5/NickName"));
+			}
 		}
 	}
 

@@ -163,6 +163,12 @@ public class RaceTests
 			int[] at = Enumerable.Range(0, 4).Select(i => said.IndexOf("[audio] CountDown" + i)).ToArray();
 			Assert.True(at[0] >= 0 && at[0] < at[1] && at[1] < at[2] && at[2] < at[3]);
 			Assert.True(Manager.IsGameStarted);
+			// Past the third of its five speed stages (from 3/5 of the top speed) the bike gains a
+			// seventh of its top speed a second, not the quarter of the lower stages.
+			Drive(game, () => Bike.CurrentSpeed > Bike.MaxSpeed * 0.62f);
+			float speed = Bike.CurrentSpeed, time = Time.time;
+			Drive(game, () => false, 0f, 0.5f);
+			Assert.InRange((Bike.CurrentSpeed - speed) / (Time.time - time), Bike.MaxSpeed / 7f - 2f, Bike.MaxSpeed / 7f + 2f);
 
 			said = Drive(game, () => Bike.UserData.Circle == 1);
 			Assert.Equal("圈数:2/2", Game.Text("Label_CirecleNum"));

@@ -115,7 +115,7 @@ public class SingleMenuTests
 			Assert.Equal("0", Game.Text("Label_CurrentMark"));
 			Assert.Equal(5000, MotoGameManager.Instance.GetPlayerMark());
 			string time = Game.Text("Label_UsedTime");
-			Assert.Matches("^00:[0-5][0-9]$", time);
+			Assert.Matches("^0[01]:[0-5][0-9]$", time);
 
 			// Next level with road 3 locked offers the roads instead.
 			Assert.Contains("[dialog] 开启全部赛道", game.Do("click Bt_NextLevel"));

@@ -30,12 +30,18 @@ namespace UnityEngine
 				s_Steps.Dequeue()();
 		}
 
-		// This frame the finger goes down at (x1, y1); the next it is at (x2, y2); the one after it lifts.
+		// This frame the finger goes down at (x1, y1); each next frame it moves at most 30 px on the
+		// straight line to (x2, y2) (at least one frame); the frame after it gets there it lifts.
 		internal static void Drag(float x1, float y1, float x2, float y2)
 		{
 			mousePosition = new Vector3(x1, y1, 0f);
 			s_Down = true;
-			s_Steps.Enqueue(() => mousePosition = new Vector3(x2, y2, 0f));
+			int steps = Math.Max(1, (int)Math.Ceiling(Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1)) / 30));
+			for (int i = 1; i <= steps; i++)
+			{
+				float t = (float)i / steps;
+				s_Steps.Enqueue(() => mousePosition = new Vector3(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t, 0f));
+			}
 			s_Steps.Enqueue(() => s_Up = true);
 		}
 
