@@ -25,8 +25,8 @@ public sealed class Game : IDisposable
 	static readonly IMmBilling Unpaid = AndroidJavaObject.Billing;
 	readonly StringWriter output = new StringWriter();
 
-	// server: where the game fetches its configs from, when not the stand-in itself.
-	public Game(bool keepPrefs = false, string server = null)
+	// failingServer: the game's requests go through FailingServer from the first frame on.
+	public Game(bool keepPrefs = false, bool failingServer = false)
 	{
 		GameServer.Server.Start(60043);
 		PlayerLoop.Reset();
@@ -49,9 +49,9 @@ public sealed class Game : IDisposable
 		PlayerLoop.Out = output;
 		GameObject manager = MainScene.Build();
 		UnityEngine.Object.DestroyImmediate(manager.GetComponent<LicenseCheck>());
-		if (server != null)
+		if (failingServer)
 		{
-			manager.GetComponent<MotoGameManager>().ServerURL = server;
+			FailingServer.Use();
 		}
 		PlayerLoop.Execute("wait 1");
 	}

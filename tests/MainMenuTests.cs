@@ -87,7 +87,7 @@ public class MainMenuTests
 	public void J1_Boot_ConfigDownloadFailed_FetchedAgainTillItLoads()
 	{
 		using (FailingServer server = new FailingServer("MotoConfig_Net.xml"))
-		using (Game g = new Game(false, FailingServer.Address))
+		using (Game g = new Game(false, true))
 		{
 			Assert.Null(Manager.MotosConfig_Net);
 			server.Failing.Clear();
