@@ -251,43 +251,43 @@ public class AIController : BikeBase
 		
 		// Local x over distance is the sine of the bearing to the target, giving up to 60 degrees
 		// of roll. A target 45 degrees to the right gives about -42.4.
-		float DotZ = -(localDirection.x / localDirection.magnitude) * 60f;
+		float targetRoll = -(localDirection.x / localDirection.magnitude) * 60f;
 		
 		transform.eulerAngles = new Vector3(transform.rotation.eulerAngles.x,transform.rotation.eulerAngles.y,
-		                                    Mathf.LerpAngle(transform.rotation.eulerAngles.z, DotZ , Time.deltaTime * 15));
+		                                    Mathf.LerpAngle(transform.rotation.eulerAngles.z, targetRoll , Time.deltaTime * 15));
 
 		//		与点的开始箭头的位置的距离
-		Vector3 dircorrectit = Vector3.zero;
-		Vector3 playfromfir = Vector3.zero;
+		Vector3 segmentDir = Vector3.zero;
+		Vector3 fromPrevWaypoint = Vector3.zero;
 
 		// Progress is measured from the previous unshifted road waypoint, projected onto the
 		// current offset segment. At index 0, the previous waypoint is the last one.
 		if (WayPointIndex == 0)
 		{
-			playfromfir = transform.position - new Vector3(m_GameManager.RoadManager.WayPoints[m_GameManager.RoadManager.WayPoints.Length - 1].position.x,transform.position.y, 
+			fromPrevWaypoint = transform.position - new Vector3(m_GameManager.RoadManager.WayPoints[m_GameManager.RoadManager.WayPoints.Length - 1].position.x,transform.position.y, 
 			                                               m_GameManager.RoadManager.WayPoints[m_GameManager.RoadManager.WayPoints.Length - 1].position.z);
 			
-			dircorrectit = new Vector3(WayPoitList[0].x,transform.position.y ,WayPoitList[0].z) - 
+			segmentDir = new Vector3(WayPoitList[0].x,transform.position.y ,WayPoitList[0].z) - 
 				new Vector3(WayPoitList[WayPoitList.Count - 1].x,transform.position.y,WayPoitList[WayPoitList.Count - 1].z);
 		}
 		else
 		{
-			playfromfir = transform.position - new Vector3(m_GameManager.RoadManager.WayPoints[WayPointIndex - 1].position.x,transform.position.y, m_GameManager.RoadManager.WayPoints[WayPointIndex - 1].position.z);
+			fromPrevWaypoint = transform.position - new Vector3(m_GameManager.RoadManager.WayPoints[WayPointIndex - 1].position.x,transform.position.y, m_GameManager.RoadManager.WayPoints[WayPointIndex - 1].position.z);
 			
-			dircorrectit = new Vector3(WayPoitList[WayPointIndex].x,transform.position.y,WayPoitList[WayPointIndex].z) - 
+			segmentDir = new Vector3(WayPoitList[WayPointIndex].x,transform.position.y,WayPoitList[WayPointIndex].z) - 
 				new Vector3(WayPoitList[WayPointIndex - 1].x, transform.position.y, WayPoitList[WayPointIndex - 1].z);
 		}
 		
 		//		玩家距圈终点的距离长度
-		Vector3 playcorrectit = Vector3.Project(playfromfir,dircorrectit.normalized);
+		Vector3 alongSegment = Vector3.Project(fromPrevWaypoint,segmentDir.normalized);
 		
-		TmpDistance = playcorrectit.magnitude;
+		TmpDistance = alongSegment.magnitude;
 		
 		// Adds the lengths of completed segments to the progress made along the current one.
 		UserData.TotalDistance = PointDistance + TmpDistance;
 		
 		//		判断距离
-		float Dot = Vector3.Dot(destRoad,dircorrectit);
+		float Dot = Vector3.Dot(destRoad,segmentDir);
 		
 		// The segment vector is not normalized, so the threshold scales with its length. On a
 		// 30-unit segment, the rider advances within 10 units of the target.

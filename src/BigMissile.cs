@@ -132,16 +132,16 @@ public class BigMissile : MonoBehaviour
 	{
 		// The AI check comes first. Colliders with neither component are ignored, and the missile
 		// flies on.
-		AIController aICtroller = other.gameObject.GetComponent<AIController>();
+		AIController aiController = other.gameObject.GetComponent<AIController>();
 		BikeController bikeController = other.gameObject.GetComponent<BikeController>();
 
 		bool isHit = false;
 
-		if (aICtroller != null)
+		if (aiController != null)
 		{
 			Debug.Log("大火箭撞到AI了！！！！！！");
 			
-			aICtroller.HitTime = 0.1f;
+			aiController.HitTime = 0.1f;
 
 			isHit = true;
 		}

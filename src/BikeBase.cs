@@ -216,16 +216,16 @@ public class BikeBase : MonoBehaviour
     /// </summary>
     public void HitRoadSpeed()
     {
-        float mspe;
+        float boostBase;
         // The boost builds on whichever is higher, so a boost taken mid-boost stacks on the
         // remaining extra speed.
         if (CurrentMaxSpeed >= MaxSpeed)
         {
-            mspe = CurrentMaxSpeed;
+            boostBase = CurrentMaxSpeed;
         }
         else
         {
-            mspe = MaxSpeed;
+            boostBase = MaxSpeed;
         }
         // Sound plays only for the player and only when sounds are on; the clip is loaded from
         // Resources on every boost.
@@ -238,7 +238,7 @@ public class BikeBase : MonoBehaviour
         }
         // Example with MaxSpeed 100: from rest the base 100 becomes 130; mid-boost at 120 it
         // becomes 156; the clamp keeps the peak between 130 and 160.
-        CurrentMaxSpeed = (mspe + mspe * 0.3f);
+        CurrentMaxSpeed = (boostBase + boostBase * 0.3f);
         CurrentMaxSpeed = Mathf.Clamp(CurrentMaxSpeed, MaxSpeed + MaxSpeed * 0.3f, MaxSpeed + MaxSpeed * 0.6f);
         AccelerateTime = 3;
         // Linear decay: the peak falls back to MaxSpeed over exactly the 3 s boost time, e.g. 130
@@ -656,13 +656,13 @@ public class BikeController : BikeBase
         //当前方向和垂直于方向向量的方向的夹角
         float CompareDirInside = Vector3.Dot(NewVector, CurrentDir);
         //累计里程数：上一个路点到当前位置的向量投影到路段方向上．
-        Vector3 WhatForPoint = Vector3.Project(WayPointOld, WayPointTwo.normalized);
+        Vector3 alongSegment = Vector3.Project(WayPointOld, WayPointTwo.normalized);
 
         // NewVector is the segment turned 90° about up, so it points to the segment's right.
         // CompareDirInside is positive when the heading points right of the segment and negative
         // when left. TmpDistance is how far the bike has come along the segment from the previous
         // waypoint; the projection's magnitude drops the sign.
-        TmpDistance = WhatForPoint.magnitude;
+        TmpDistance = alongSegment.magnitude;
        
        
         // Total distance is the banked segments plus progress on this one.
@@ -880,10 +880,10 @@ public class BikeController : BikeBase
                         }
                         else if(begin)
                         {   //计算差值
-                            float PersntDistance = UserData.TotalDistance - m_GameManager.AllRankList[i].TotalDistance;
-                            float PersntTime = PersntDistance / m_GameManager.AllRankList[i].MaxSpeed;
+                            float distanceGap = UserData.TotalDistance - m_GameManager.AllRankList[i].TotalDistance;
+                            float timeGap = distanceGap / m_GameManager.AllRankList[i].MaxSpeed;
 
-                            m_GameManager.AllRankList[i].UseTime = UserData.UseTime + PersntTime;
+                            m_GameManager.AllRankList[i].UseTime = UserData.UseTime + timeGap;
                         }
                     }
                  

@@ -21,7 +21,7 @@ public class MouseLook_ease : MonoBehaviour {
 	int timeout=0;
 	bool _isCameraUp=false;
 	bool _isCameraDown=false;
-	float _maxmin=0.4f;
+	float _minUpY=0.4f;
 	Vector2 yAre=new Vector2(0,100);
 	void Start(){
 		if (Screen.width > 1500) {
@@ -69,9 +69,9 @@ public class MouseLook_ease : MonoBehaviour {
 		}
 
 		if (Mathf.Abs (_dyInit) < Mathf.Abs (_dy)) {
-			if(Mathf.Abs(transform.up.y)>=_maxmin){
+			if(Mathf.Abs(transform.up.y)>=_minUpY){
 				cameraRotate ();
-			}else if (Mathf.Abs(transform.up.y)<_maxmin){
+			}else if (Mathf.Abs(transform.up.y)<_minUpY){
 				if(_dy-_dyInit>0f){
 					_isCameraUp=true;
 				}
@@ -81,14 +81,14 @@ public class MouseLook_ease : MonoBehaviour {
 			}
 			if(_isCameraUp && _dy-_dyInit<0f){
 				cameraRotate ();
-				if(Mathf.Abs(transform.up.y)>_maxmin+0.1){
+				if(Mathf.Abs(transform.up.y)>_minUpY+0.1){
 					_isCameraUp=false;
 					_isCameraDown=false;
 				}
 			}
 			if(_isCameraDown && _dy-_dyInit>0f){
 				cameraRotate ();
-				if(Mathf.Abs(transform.up.y)>_maxmin+0.1){
+				if(Mathf.Abs(transform.up.y)>_minUpY+0.1){
 					_isCameraUp=false;
 					_isCameraDown=false;
 				}
