@@ -10,7 +10,7 @@ public class Choujiang : MonoBehaviour
 		public Vector3[] PosList;
 		public Animation[] JiangItems;
 		public Transform SelectedItemBox;
-		private bool mIsFinished = false;
+		private bool mIsShowingResult = false;
 		public string[] ChouJiangTips;
 		private System.Collections.Generic.List<int> mChouJiangIndex = null;
 		private int mChouJiangCount = 0;
@@ -39,7 +39,7 @@ public class Choujiang : MonoBehaviour
 
 		System.Collections.IEnumerator IEChouJiang (int id)
 		{
-				if (MotoGameManager.Instance.NetPlayerInfo.UserCoins >= 10 && !mIsFinished && mChouJiangCount < 3) {
+				if (MotoGameManager.Instance.NetPlayerInfo.UserCoins >= 10 && !mIsShowingResult && mChouJiangCount < 3) {
 						mChouJiangCount++;
 						for (int i = 0; i<10; i++) {
 								((BoxCollider)JiangItems [i].transform.FindChild ("Card").GetComponent<BoxCollider> ()).enabled = false;
@@ -57,7 +57,7 @@ public class Choujiang : MonoBehaviour
 								MotoGameManager.Instance.mMotoJavaManager.ShowTips ("网络连接失败，请稍后再试！");
 						} else {
 								Debug.Log ("result:" + result.text);
-								mIsFinished = true;
+								mIsShowingResult = true;
 								mHasShowAllResults = false;
 								mChouJiangIndex.Remove (id);
 
@@ -68,7 +68,7 @@ public class Choujiang : MonoBehaviour
 								JiangItems [id].transform.FindChild ("Card").GetComponent<UISprite> ().spriteName = "UI_CJ_" + result.text;
 								yield return new WaitForSeconds (1.2f);
 								GotPropTips.text = "恭喜获得" + ChouJiangTips [int.Parse (result.text)] + "奖励";
-								mIsFinished = false;
+								mIsShowingResult = false;
 								if (mChouJiangCount >= 3) {
 										yield return StartCoroutine (IEContinueChouJiang ());
 								}
@@ -80,7 +80,7 @@ public class Choujiang : MonoBehaviour
 								((BoxCollider)JiangItems [i].transform.FindChild ("Card").GetComponent<BoxCollider> ()).enabled = true;
 						}
 				} else {
-						if (mIsFinished) {//已连续点击抽奖按钮时不作任何提示
+						if (mIsShowingResult) {//已连续点击抽奖按钮时不作任何提示
 				yield break;
 						}
 						if (mChouJiangCount >= 3) {
@@ -96,7 +96,7 @@ public class Choujiang : MonoBehaviour
 				if (mHasShowAllResults) {
 						mChouJiangCount = 0;
 						GotPropTips.text = "每次抽奖将消耗10金币";//每次抽奖将消耗10金币
-				mIsFinished = false;
+				mIsShowingResult = false;
 						SelectedItemBox.localPosition = new Vector3 (2180, -47, -140);
 						mChouJiangIndex = new System.Collections.Generic.List<int> ();
 						for (int i = 0; i < 10; i++) {
@@ -115,7 +115,7 @@ public class Choujiang : MonoBehaviour
 				mHasShowAllResults = true;
 				mChouJiangCount = 0;
 				GotPropTips.text = "每次抽奖将消耗10金币";//每次抽奖将消耗10金币
-		mIsFinished = false;
+		mIsShowingResult = false;
 				SelectedItemBox.localPosition = new Vector3 (2180, -47, -140);
 				int count = mChouJiangIndex.Count;
 				for (int i = 0; i < count; i++) {

@@ -120,11 +120,11 @@ public class MainMenu : CommonManager
 
         bool isFind = false;
         string name=Input_LoginName.text.Trim();
-        string[] mArr = PlayerPrefsX.GetStringArray(AccountSaveKey);
-        int length =mArr.Length;
+        string[] savedAccounts = PlayerPrefsX.GetStringArray(AccountSaveKey);
+        int length =savedAccounts.Length;
         for (int i = 0; i < length; i++)
         {
-            if (name.Equals(mArr[i].Split(new char[]{'|'})[0]))
+            if (name.Equals(savedAccounts[i].Split(new char[]{'|'})[0]))
                 isFind = true;
       
         }
@@ -352,12 +352,12 @@ public class MainMenu : CommonManager
     {
         if (PlayerPrefs.HasKey(AccountSaveKey))
         {
-            string[] _Ac = PlayerPrefsX.GetStringArray(AccountSaveKey);
+            string[] savedAccounts = PlayerPrefsX.GetStringArray(AccountSaveKey);
             bool isFind = false;
-            int length = _Ac.Length;
+            int length = savedAccounts.Length;
              for (int i = 0; i < length; i++)
             {
-                if ((account + "|" + password).Equals(_Ac[i]))
+                if ((account + "|" + password).Equals(savedAccounts[i]))
                 {
                     isFind = true;
                 }
@@ -370,7 +370,7 @@ public class MainMenu : CommonManager
                 List<string> oList = new List<string>();
                 for (int i = 0; i < length; i++)
                 {
-                    oList.Add(_Ac[i]);
+                    oList.Add(savedAccounts[i]);
                 }
                 oList.Remove(account + "|" + password);
                 length = oList.Count;
@@ -384,14 +384,14 @@ public class MainMenu : CommonManager
             }
             else
             {
-                length = _Ac.Length + 1;
+                length = savedAccounts.Length + 1;
                 if (length > 6)
                     length = 6;
                 string[] newAccouns = new string[length];
                 newAccouns[0] = account + "|" + password;
                 for (int i = 1; i < length; i++)
                 {
-                    newAccouns[i] = _Ac[i - 1];
+                    newAccouns[i] = savedAccounts[i - 1];
                 }
 
                 PlayerPrefsX.SetStringArray(AccountSaveKey, newAccouns);

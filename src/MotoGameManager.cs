@@ -609,9 +609,9 @@ public class MotoGameManager : MonoBehaviour {
 	}
 	
 			
-	public void SetRoadBestMark(int roadid,int trainmark) {
+	public void SetRoadBestMark(int roadid,int bestMark) {
 		string roadkey=MapsConfig[roadid].MapKey;
-		PlayerPrefsX.SetIntArray(roadkey+"bestmark",new int[]{trainmark});
+		PlayerPrefsX.SetIntArray(roadkey+"bestmark",new int[]{bestMark});
 	}
 
 
@@ -625,9 +625,9 @@ public class MotoGameManager : MonoBehaviour {
 	}
 	
 	
-	public void SetRoadBestTime(int roadid,int trainmark) {
+	public void SetRoadBestTime(int roadid,int bestTime) {
 		string roadkey=MapsConfig[roadid].MapKey;
-		PlayerPrefsX.SetIntArray(roadkey+"besttime",new int[]{trainmark});
+		PlayerPrefsX.SetIntArray(roadkey+"besttime",new int[]{bestTime});
 	}
 	#endregion
 

@@ -397,9 +397,9 @@ public class MotoJavaManager : MonoBehaviour
 		}
 	}
 	//购买车
-	public void ShowCanntBuyMotoTips(int trainmark,int points)
+	public void ShowCanntBuyMotoTips(int price,int points)
 	{
-        MotoUnionIns.Instance.ShowDialog("荣誉分不足？", "抱歉，您目前的荣誉分不足，此道具需要" + trainmark + "荣誉分，暂时无法使用该道具，是否立即充值购买道具？",
+        MotoUnionIns.Instance.ShowDialog("荣誉分不足？", "抱歉，您目前的荣誉分不足，此道具需要" + price + "荣誉分，暂时无法使用该道具，是否立即充值购买道具？",
             "CantBuyMotoAction", "购买荣誉分", "继续游戏", points.ToString());
 	}
 	//点击购买车辆
@@ -425,9 +425,9 @@ public class MotoJavaManager : MonoBehaviour
 		}
 	}
 	//道具光荣分数不足
-	public void ShowCanntBuyPropTips(int trainmark,int points)
+	public void ShowCanntBuyPropTips(int price,int points)
 	{
-        MotoUnionIns.Instance.ShowDialog("荣誉分不足？", "抱歉，您目前的荣誉分不足，此道具需要" + trainmark + "荣誉分，暂时无法使用该道具，是否立即充值购买道具？",
+        MotoUnionIns.Instance.ShowDialog("荣誉分不足？", "抱歉，您目前的荣誉分不足，此道具需要" + price + "荣誉分，暂时无法使用该道具，是否立即充值购买道具？",
             "CantBuyPropAction", "购买荣誉分", "继续游戏", points.ToString());
 	}
 	//继续购买道具
