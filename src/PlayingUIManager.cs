@@ -138,12 +138,12 @@ public class PlayingUIManager : MonoBehaviour
 
     void OnUseSmallMissilePress()
     {
-        m_BikeControl.UseProp(3);
+        m_BikeControl.UseProp(2);
     }
 
     void OnUseBigMissilePress()
     {
-        m_BikeControl.UseProp(2);
+        m_BikeControl.UseProp(3);
     }
 
     void OnUseLandMinePress()
@@ -240,11 +240,11 @@ public class PlayingUIManager : MonoBehaviour
                 }
                 else if (id == 2)
                 {
-                    OnUseBigMissilePress();
+                    OnUseSmallMissilePress();
                 }
                 else if (id == 3)
                 {
-                    OnUseSmallMissilePress();
+                    OnUseBigMissilePress();
                 }
                 else if (id == 4)
                 {
@@ -274,11 +274,11 @@ public class PlayingUIManager : MonoBehaviour
                 }
                 else if (id == 2)
                 {
-                    OnUseBigMissilePress();
+                    OnUseSmallMissilePress();
                 }
                 else if (id == 3)
                 {
-                    OnUseSmallMissilePress();
+                    OnUseBigMissilePress();
                 }
                 else if (id == 4)
                 {

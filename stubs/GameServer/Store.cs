@@ -33,8 +33,8 @@ namespace GameServer
         static readonly int[] RankPoints = { 300, 200, 100, 800, 500, 300, 3000, 2000, 1000 };
         static readonly string[] Codes = { "MOTO2026A", "MOTO2026B", "MOTO2026C", "MOTO2026D", "MOTO2026E" };
 
-        // The lottery's prizes, index 1-11 (the card sprites UI_CJ_1..11): props 1-4 (speed, big missile,
-        // small missile, mine) once or three times, or points.
+        // The lottery's prizes, index 1-11 (the card sprites UI_CJ_1..11): props 1-4 (speed, small missile,
+        // big missile, mine) once or three times, or points.
         static readonly int[,] Prizes = { { 1, 1, 0 }, { 2, 1, 0 }, { 3, 1, 0 }, { 4, 1, 0 }, { 1, 3, 0 }, { 2, 3, 0 },
                                           { 3, 3, 0 }, { 4, 3, 0 }, { 0, 0, 500 }, { 0, 0, 2000 }, { 0, 0, 10000 } };
 
