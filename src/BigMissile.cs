@@ -32,11 +32,11 @@ public class BigMissile : MonoBehaviour
 
 	void Start ()
 	{
-		if (base.audio != null && MotoGameManager.Instance.mGameAudioControler.IsAllSoundsOn)
+		if (audio != null && MotoGameManager.Instance.mGameAudioControler.IsAllSoundsOn)
 		{	
 			AudioClip audioClip = Resources.Load("Audios/Missile") as AudioClip;
-			base.audio.clip = audioClip;
-			base.audio.Play();
+			audio.clip = audioClip;
+			audio.Play();
 		}
 	}
 	
@@ -50,12 +50,12 @@ public class BigMissile : MonoBehaviour
 		// On timeout, spawns Pre_Boom for 1.5 s; unlike a hit, this plays no explosion sound.
 		if (DestroyTime <= 0)
 		{
-			GameObject obj = UnityEngine.Object.Instantiate(MotoGameManager.Instance.Pre_Boom) as GameObject;
+			GameObject obj = Instantiate(MotoGameManager.Instance.Pre_Boom) as GameObject;
 			obj.transform.position = transform.position;
 
-			UnityEngine.Object.Destroy(obj,1.5f);
+			Destroy(obj,1.5f);
 
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 
 
@@ -102,7 +102,6 @@ public class BigMissile : MonoBehaviour
 			{
 				for (int i = 0; i < AllPlayerTrans.Count; i++)
 				{
-					Vector3 tempDir2 = AllPlayerTrans[i].position;
 					Vector3 destRoad2 = AllPlayerTrans[i].position - transform.position;
 					
 					// A positive dot with forward means the rider is ahead.
@@ -110,7 +109,7 @@ public class BigMissile : MonoBehaviour
 					{
 						// A squared distance of 14000 or less is about 118.3 units. The first
 						// match in list order wins, not the nearest rider.
-						if ((tempDir2 - transform.position).sqrMagnitude <= 14000)
+						if (destRoad2.sqrMagnitude <= 14000)
 						{
 							m_TargetTrans = AllPlayerTrans[i];
 							break;
@@ -162,7 +161,7 @@ public class BigMissile : MonoBehaviour
 
 		if (isHit)
 		{
-			GameObject obj = UnityEngine.Object.Instantiate(MotoGameManager.Instance.Pre_Boom) as GameObject;
+			GameObject obj = Instantiate(MotoGameManager.Instance.Pre_Boom) as GameObject;
 			obj.transform.position = transform.position;
 			
 			if (obj.audio != null && MotoGameManager.Instance.mGameAudioControler.IsAllSoundsOn)
@@ -174,9 +173,9 @@ public class BigMissile : MonoBehaviour
 				obj.audio.Play();
 			}
 			
-			UnityEngine.Object.Destroy(obj,1.5f);
+			Destroy(obj,1.5f);
 			
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

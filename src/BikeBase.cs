@@ -499,7 +499,7 @@ public class BikeController : BikeBase
                 TempBikeSpeed = CurrentMaxSpeed;
                 // During a boost the target speed is the decaying peak; this runs after the ramp,
                 // so it replaces it.
-                AccelerateTime -= Time.deltaTime * 1;
+                AccelerateTime -= Time.deltaTime;
                 CurrentMaxSpeed -= Time.deltaTime * (DecelerateRate);
 
                 if (Effect_SpeedObj != null)
@@ -531,7 +531,7 @@ public class BikeController : BikeBase
             RotateControl(Horizontal);
             //处理排名．
 
-            if (UnityEngine.Time.frameCount % 10 == 0)
+            if (Time.frameCount % 10 == 0)
             {
 
                 // Every tenth frame the shared list is sorted, and the rank is this rider's

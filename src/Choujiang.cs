@@ -42,7 +42,7 @@ public class Choujiang : MonoBehaviour
 				if (MotoGameManager.Instance.NetPlayerInfo.UserCoins >= 10 && !mIsShowingResult && mChouJiangCount < 3) {
 						mChouJiangCount++;
 						for (int i = 0; i<10; i++) {
-								((BoxCollider)JiangItems [i].transform.FindChild ("Card").GetComponent<BoxCollider> ()).enabled = false;
+								JiangItems [i].transform.FindChild ("Card").GetComponent<BoxCollider> ().enabled = false;
 						}
 
 						WWWForm form = new WWWForm ();
@@ -77,7 +77,7 @@ public class Choujiang : MonoBehaviour
 								Points.text = "积分:" + MotoGameManager.Instance.NetPlayerInfo.UserPoints;
 						}
 						for (int i = 0; i<10; i++) {
-								((BoxCollider)JiangItems [i].transform.FindChild ("Card").GetComponent<BoxCollider> ()).enabled = true;
+								JiangItems [i].transform.FindChild ("Card").GetComponent<BoxCollider> ().enabled = true;
 						}
 				} else {
 						if (mIsShowingResult) {//已连续点击抽奖按钮时不作任何提示

@@ -54,8 +54,7 @@ public class HuoDong : MonoBehaviour {
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.XmlResolver = null;
             xmldoc.LoadXml(www.text);
-            XmlNodeList xmlNodelist;
-            xmlNodelist = xmldoc.DocumentElement.ChildNodes;
+            XmlNodeList xmlNodelist = xmldoc.DocumentElement.ChildNodes;
             foreach (XmlElement elemt in xmlNodelist)
             {
               

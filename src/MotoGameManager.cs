@@ -685,7 +685,7 @@ public class MotoGameManager : MonoBehaviour {
 			m.PrefabName=node.Attributes["prefab"].Value;
 			m.CircleCount=int.Parse(node.Attributes["circle"].Value);
 			
-			string[] trainmarks=node.Attributes["trainmark"].Value.ToString().Split('|');
+			string[] trainmarks=node.Attributes["trainmark"].Value.Split('|');
 			m.TrainMark=new int[3];
 			for (int i=0;i<3;i++){
 				m.TrainMark[i]=int.Parse(trainmarks[i]);

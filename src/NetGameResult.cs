@@ -61,7 +61,7 @@ public class NetGameResult : MonoBehaviour {
                             + string.Format("{0:D2}", haomiao) ;
 				AllShowResult[i]=true;
 			}
-			if(AllShowResult.FindAll(delegate(bool item){bool ture1=true;return item==ture1;}).Count>=7)
+			if(AllShowResult.FindAll(delegate(bool item){return item;}).Count>=7)
 			{
 			RoomUIManager.Instance.ShowResultWaiting(false, "正在等待其他玩家结束游戏...");
 			}

@@ -195,10 +195,10 @@ public class NetMotoSelect : MonoBehaviour
         AccelerationSlider.sliderValue = (12 - moto.Acceleration) / 12;
         AccelerationLabel.text = moto.Acceleration + " 秒";
 
-        MaxSpeedSlider.sliderValue = ((float)moto.MaxSpeed) / 270.0f;
+        MaxSpeedSlider.sliderValue = moto.MaxSpeed / 270.0f;
         MaxSpeedLabel.text = moto.MaxSpeed + " km";
 
-        ManipulationSlider.sliderValue = ((float)moto.Manipulation) / 35;
+        ManipulationSlider.sliderValue = moto.Manipulation / 35;
         ManipulationLabel.text = moto.Manipulation.ToString();
         bool HasMoto = true;
         if (CurrentSelectID > 0)
